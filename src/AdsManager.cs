@@ -1,6 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public delegate void OnAllInterstitialAdsFailed(string message);
+public delegate void OnCurrentInterstitialAdClosed();
+
 /// <summary>
 // Manages all ads.  It can have many ad networks and will pick one according to its priority when
 // showing an add.  You will only need to include this script in your project.
