@@ -24,26 +24,33 @@ public class OneSignal
 {
 	public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-	/// <summary>The builder of the last StartInit.</summary>
-	public static UnityBuilder builder;
+	/// <summary>What the last EndInit set up: the app id and the opened-notification handler.</summary>
+	public static string appId;
+	public static NotificationOpened notificationOpened;
+	public static int startInitCount;
 
 	public class UnityBuilder
 	{
-		public string appID, googleProjectNumber;
-		public NotificationOpened notificationOpenedDelegate;
-		public bool initDone;
+		internal string appID;
+		internal NotificationOpened notificationOpenedDelegate;
 
 		public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
 		{
 			notificationOpenedDelegate = inNotificationOpenedDelegate;
 			return this;
 		}
-		public void EndInit() { initDone = true; }
+		public void EndInit()
+		{
+			appId = appID;
+			notificationOpened = notificationOpenedDelegate;
+		}
 	}
 
 	public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
 	{
-		builder = new UnityBuilder { appID = appID, googleProjectNumber = googleProjectNumber };
-		return builder;
+		startInitCount++;
+		return new UnityBuilder { appID = appID };
 	}
+
+	internal static void Reset() { appId = null; notificationOpened = null; startInitCount = 0; }
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
 			loading.Clear(); Input.Reset(); PlayerPrefs.Reload(); RenderSettings.ambientLight = Color.black;
 			// the other stand-ins' state
 			NGUITools.Reset(); Facebook.Unity.FB.Reset(); Purchasing.StandInBilling.paying = false;
-			Advertisements.Advertisement.Reset(); AdBuddizBinding.Reset(); GoogleMobileAds.Api.InterstitialAd.showFails = false; OneSignal.builder = null;
+			Advertisements.Advertisement.Reset(); AdBuddizBinding.Reset(); GoogleMobileAds.Api.InterstitialAd.showFails = false; OneSignal.Reset();
 		}
 
 		public static void SeedRandom(int seed) { Random.random = new System.Random(seed); }
