@@ -19,12 +19,20 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		Restart();
+	}
+
+	/// <summary>Quits (PlayerPrefs are written) and starts the game again on the same device.</summary>
+	protected void Restart()
+	{
+		PlayerPrefs.Save();
+		var statics = InitialStatics;
 		EngineHost.persistentDataPath = dataPath;
 		EngineHost.systemLanguage = SystemLanguage.English;
 		EngineHost.platform = RuntimePlatform.Android;
 		EngineHost.Reset();
 		EngineHost.SeedRandom(7);
-		foreach (var field in InitialStatics) field.Key.SetValue(null, Copy(field.Value, new Dictionary<object, object>(ReferenceEqualityComparer.Instance)));
+		foreach (var field in statics) field.Key.SetValue(null, Copy(field.Value, new Dictionary<object, object>(ReferenceEqualityComparer.Instance)));
 	}
 
 	/// <summary>The game's static fields as its types' initializers left them, taken once.</summary>
@@ -32,7 +40,7 @@ public abstract class GameTest : IDisposable
 
 	static Dictionary<FieldInfo, object> TakeInitialStatics()
 	{
-		EngineHost.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", "initial");
+		EngineHost.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Dictionary<FieldInfo, object> statics = new Dictionary<FieldInfo, object>();
 		foreach (Type type in typeof(GameManager).Assembly.GetTypes())
 		{
@@ -89,6 +97,14 @@ public abstract class GameTest : IDisposable
 			current = found != null ? found.gameObject : Make(name, current);
 		}
 		return current;
+	}
+
+	/// <summary>Adds a T to a blank object at each path under the root; returns the last one.</summary>
+	protected static T AddAt<T>(GameObject root, params string[] paths) where T : Component
+	{
+		T last = null;
+		foreach (string path in paths) last = MakePath(root, path).AddComponent<T>();
+		return last;
 	}
 
 	/// <summary>

@@ -2,6 +2,7 @@
 // to `to` and call their onFinished callbacks, NGUITools works on the object model, and
 // Localization answers the key itself where it has no text (no language files exist here).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class EventDelegate
@@ -233,7 +234,20 @@ public static class NGUITools
 
 public static class Localization
 {
-	public static string language { get; set; } = "English";
+	static string current = "English";
+
+	/// <summary>Switching the language tells every active object (OnLocalize), as NGUI does.</summary>
+	public static string language
+	{
+		get { return current; }
+		set
+		{
+			if (current == value) return;
+			current = value;
+			foreach (GameObject g in EngineHost.FindAll<MonoBehaviour>().Select(b => b.gameObject).Distinct().Where(g => g.activeInHierarchy).ToArray())
+				g.SendMessage("OnLocalize", null, SendMessageOptions.DontRequireReceiver);
+		}
+	}
 
 	/// <summary>No language file exists here, so every key stands for its own text.</summary>
 	public static string Get(string key) { return key; }
