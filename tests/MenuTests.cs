@@ -177,4 +177,170 @@ public class MenuTests : GameTest
 		Assert.False(panel.transform.Find("dayOrNight/dayButton").GetComponent<UIToggle>().value);
 		Assert.Empty(EngineHost.errors);
 	}
+
+	[Fact]
+	public void LockedModesStayDisabledUntilACampaignIsWon()
+	{
+		Managers();
+		GameObject dialog = UnlockedDescDialog();
+		MainMenuEventListener menu = MainMenu();
+		EngineHost.RunFrame();
+		Assert.False(menu.campaignPlusButton.GetComponent<UIButton>().isEnabled);
+		Assert.False(menu.survivalButton.GetComponent<UIButton>().isEnabled);
+		Assert.False(menu.timeAttackButton.GetComponent<UIButton>().isEnabled);
+		Assert.True(menu.survivalLock.activeSelf);
+
+		menu.onClickShowLockDialogButton(dialog);
+		EngineHost.RunFrame();
+		Assert.True(dialog.activeSelf);
+		Assert.True(dialog.transform.Find("campaignLogo").gameObject.activeSelf);
+		Assert.Equal("winCampaign toUnlock", dialog.transform.Find("winCampaignLabel").GetComponent<UILabel>().text);
+
+		GameManager.getSingleton().getHallOfFameData();
+		GameManager.getSingleton().saveCampaignLevel(PresetSettings.maxCampaignLevel + 1, MobFaction.PROTESTER);
+		Restart();
+		Managers();
+		menu = MainMenu();
+		EngineHost.RunFrame();
+		Assert.True(menu.campaignPlusButton.GetComponent<UIButton>().isEnabled);
+		Assert.True(menu.survivalButton.GetComponent<UIButton>().isEnabled);
+		Assert.True(menu.timeAttackButton.GetComponent<UIButton>().isEnabled);
+		Assert.False(menu.survivalLock.activeSelf);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void ALockedLeaderOpensTheUnlockDescriptionInsteadOfBeingPicked()
+	{
+		Managers();
+		GameObject dialog = UnlockedDescDialog();
+		SelectCharacterEventListener select = SelectCharacter(dialog);
+		GameManager.getSingleton().getGameSetting().setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_SURVIVAL);
+		GameManager.getSingleton().getGameSetting().setPlayerTwoIsComputer(true);
+		EngineHost.RunFrames(3);
+		SelectCharacterWidget widget = select.transform.parent.Find("singlePlayerWidget/p1SelectCharacterWidget").GetComponent<SelectCharacterWidget>();
+
+		widget.onRedLeaderOffClicked();
+		EngineHost.RunFrame();
+
+		Assert.True(dialog.activeSelf);
+		Assert.True(dialog.transform.Find("redLeaderSprite").gameObject.activeSelf);
+		Assert.Equal("winCampaignWith red toUnlock", dialog.transform.Find("winCampaignLabel").GetComponent<UILabel>().text);
+		Assert.False(widget.transform.Find("selectButton").GetComponent<UIButton>().isEnabled);
+		Assert.False(widget.transform.Find("redLeader/redLeaderOn").gameObject.activeSelf);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	/// <summary>One player's loading widget, as the loading scene holds it.</summary>
+	static GameObject LoadingWidget(string name, GameObject parent)
+	{
+		GameObject widget = Make(name, parent);
+		AddAt<UISlider>(widget, "loadingFrame");
+		AddAt<UILabel>(widget, "loadingText", "gameTip");
+		foreach (string side in new[] { "leftPlayer/", "rightPlayer/" })
+		{
+			MakePath(widget, side + "yellowHead");
+			MakePath(widget, side + "redHead");
+			AddAt<UILabel>(widget, side + "timeIconLabel", side + "pawnIconLabel", side + "headerSprite/headerLabel");
+		}
+		AddAt<TweenAlpha>(widget, "blinkLoadDoneSprite/loadDoneLabel");
+		widget.transform.Find("blinkLoadDoneSprite").gameObject.SetActive(false);
+		return widget;
+	}
+
+	[Fact]
+	public void TheLoadingScreenShowsTheMatchAndHoldsTheGameUntilAKey()
+	{
+		GameSetting setting = GameManager.getSingleton().getGameSetting();
+		PresetSettings.loadCampaign(setting, PresetSettings.maxCampaignLevel);
+		setting.setCampaignLevel(PresetSettings.maxCampaignLevel);
+		setting.setGameTimeMode(GameTimeMode.NOON);
+		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
+		setting.setPlayerTwoMobFaction(MobFaction.PROTESTER);
+		Managers();
+		GameObject screen = Make("loadingPanel");
+		AddAt<UILabel>(screen, "stageTextFrame/stageLabel");
+		screen.transform.Find("stageTextFrame").gameObject.SetActive(false);
+		LoadingEventListener loading = Make("loadingEventListener", screen).AddComponent<LoadingEventListener>();
+		loading.playerOneLoadingWidget = LoadingWidget("playerOneLoadingWidget", screen);
+		loading.playerTwoLoadingWidget = LoadingWidget("playerTwoLoadingWidget", screen);
+		EngineHost.RunFrame();
+
+		GameObject left = loading.playerOneLoadingWidget;
+		Assert.Equal("Campaign: finalStage", screen.transform.Find("stageTextFrame/stageLabel").GetComponent<UILabel>().text);
+		Assert.False(loading.playerTwoLoadingWidget.activeSelf);
+		Assert.True(left.transform.Find("leftPlayer/redHead").gameObject.activeSelf);
+		Assert.True(left.transform.Find("rightPlayer/yellowHead").gameObject.activeSelf);
+		Assert.Equal("day", left.transform.Find("leftPlayer/timeIconLabel").GetComponent<UILabel>().text);
+		Assert.Equal("x 10", left.transform.Find("leftPlayer/pawnIconLabel").GetComponent<UILabel>().text);
+		Assert.Equal("x 10", left.transform.Find("rightPlayer/pawnIconLabel").GetComponent<UILabel>().text);
+		Assert.Equal("player", left.transform.Find("leftPlayer/headerSprite/headerLabel").GetComponent<UILabel>().text);
+		Assert.Equal("com", left.transform.Find("rightPlayer/headerSprite/headerLabel").GetComponent<UILabel>().text);
+
+		loading.onDonePlayAnimation();
+		EngineHost.RunFrames(5);
+		Assert.Equal("loadDone", left.transform.Find("loadingText").GetComponent<UILabel>().text);
+		Assert.Equal(1f, left.transform.Find("loadingFrame").GetComponent<UISlider>().value);
+		Assert.Null(EngineHost.loadedScene);
+
+		EngineHost.KeyDown(KeyCode.Escape);
+		EngineHost.RunFrames(2);
+		Assert.Equal("gamePlay", EngineHost.loadedScene);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void NavigationScreensOpenTheScreensTheyName()
+	{
+		Managers();
+		GameObject mainMenu = Make("mainMenu");
+		mainMenu.SetActive(false);
+		GameObject credit = MenuScene.Panel("credit");
+		CreditEventListener creditListener = Make("creditEventListener", credit).AddComponent<CreditEventListener>();
+		creditListener.creditPanel = credit;
+		creditListener.mainMenuPanel = mainMenu;
+		AutoMoveScrollView scroll = Make("creditText", credit).AddComponent<AutoMoveScrollView>();
+		scroll.scrollView = credit.GetComponent<UIPanel>();
+		QuitConfirmEventListener quit = Make("quitConfirmEventListener").AddComponent<QuitConfirmEventListener>();
+		quit.quitConfirmDialog = Make("quitConfirmDialog");
+		quit.quitConfirmDialog.AddComponent<Animation>();
+		EngineHost.RunFor(1f);
+		Assert.True(scroll.transform.localPosition.y > 90f);
+		Assert.False(quit.quitConfirmDialog.activeSelf);
+
+		EngineHost.KeyUp(KeyCode.Escape);
+		EngineHost.RunFor(1f);
+		Assert.False(credit.activeSelf);
+		Assert.True(mainMenu.activeSelf);
+		Assert.True(quit.quitConfirmDialog.activeSelf);
+		EngineHost.KeyUp(KeyCode.Escape);
+		EngineHost.RunFrames(2);
+		Assert.False(quit.quitConfirmDialog.activeSelf);
+		quit.onConfirmQuitOkButtonClicked();
+		Assert.True(EngineHost.quitRequested);
+
+		GameObject help = MenuScene.Panel("helpMenu");
+		HelpMenuEventListener helpListener = Fill(Make("helpMenuEventListener", help).AddComponent<HelpMenuEventListener>());
+		helpListener.helpMenuPanel = help;
+		helpListener.selectCharactePanel.SetActive(false);
+		PlayTutorialConfirmEventListener confirm = Make("playTutorialConfirmEventListener", help).AddComponent<PlayTutorialConfirmEventListener>();
+		confirm.helpMenuEventListener = helpListener;
+		confirm.playTutorialConfirmDialog = Make("playTutorialConfirmDialog", help);
+		confirm.playTutorialConfirmDialog.AddComponent<Animation>();
+		confirm.playTutorialConfirmDialog.SetActive(false);
+		PlayerPrefs.SetInt("ttrOn", 0);
+		TutorialManager.loadTutorialData();
+		EngineHost.RunFor(0.5f);
+
+		helpListener.onShowConfirmPlayTutorialDialog(confirm.playTutorialConfirmDialog);
+		confirm.onConfirmPlayTutorialOkButtonClicked();
+		EngineHost.RunFor(1f);
+		Assert.False(confirm.playTutorialConfirmDialog.activeSelf);
+		Assert.True(TutorialManager.isEnableTutorial());
+		Assert.Equal(1, PlayerPrefs.GetInt("ttrOn"));
+		Assert.False(help.activeSelf);
+		Assert.True(helpListener.selectCharactePanel.activeSelf);
+		Assert.Equal(GamePlayMode.GAME_PLAY_MODE_VERSUS, GameManager.getSingleton().getGameSetting().getGamePlayMode());
+		Assert.Empty(EngineHost.errors);
+	}
 }
