@@ -72,6 +72,7 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		internal AnimationClip clip;
+		internal float sampledTime;
 		public float time { get; set; }
 		public float length { get { return clip.length; } }
 	}
@@ -94,18 +95,21 @@ namespace UnityEngine
 		{
 			if (!states.TryGetValue(animation, out AnimationState s)) return false;
 			playing = s;
-			s.time = 0;
+			s.time = s.sampledTime = 0;
 			sampledStart = false;
 			return true;
 		}
 
-		/// <summary>Moves the playing clip on: events between the last time and this one are sent, curves applied.</summary>
+		/// <summary>
+		/// Moves the playing clip on: the events between the time last sampled and the new time are
+		/// sent (a time set by the code skips ahead, and its events fire), and the curves applied.
+		/// </summary>
 		internal void Advance(float deltaTime)
 		{
 			if (playing == null) return;
 			AnimationState s = playing;
-			float from = s.time, to = s.time + deltaTime, length = s.length;
-			s.time = to;
+			float from = s.sampledTime, to = s.time + deltaTime, length = s.length;
+			s.time = s.sampledTime = to;
 			Sample(s.clip, Math.Min(to, length));
 			foreach (AnimationEvent e in s.clip.events.ToArray())
 				if ((e.time > from || (!sampledStart && e.time == from)) && e.time <= to && playing == s)

@@ -1,0 +1,236 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The gamePlay scene's objects, blank, named and wired as the code looks them up, with the
+/// managers that come from the menu scene. SceneAssets does what the scene's assets would:
+/// Mecanim clip events and physics triggers.
+/// </summary>
+public class MatchScene
+{
+	public readonly GamePlay gamePlay;
+	public readonly MainGameUi ui;
+	public readonly Bullet bullet;
+	public readonly Camera camera;
+	public readonly MobLeader yingluck, suthep;
+
+	static GameObject Make(string name, GameObject parent = null, float x = 0f, float y = 0f)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent.transform);
+		go.transform.position = new Vector3(x, y, 0f);
+		return go;
+	}
+
+	static T Fill<T>(T component) where T : Component
+	{
+		foreach (var f in component.GetType().GetFields())
+		{
+			if (f.GetValue(component) is Object existing && existing) continue;
+			if (f.FieldType == typeof(GameObject)) f.SetValue(component, Make(f.Name, component.gameObject));
+			else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform) && !f.FieldType.IsAbstract)
+				f.SetValue(component, Make(f.Name, component.gameObject).AddComponent(f.FieldType));
+		}
+		return component;
+	}
+
+	static void OnFinished(GameObject go, EventDelegate.Callback callback, int count = 1)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			TweenAlpha tween = go.AddComponent<TweenAlpha>();
+			tween.duration = 0.5f;
+			if (callback != null && i == 0) tween.onFinished.Add(new EventDelegate(callback));
+		}
+	}
+
+	static MobLeader Leader(string name, float y)
+	{
+		GameObject go = Make(name, null, 0f, y);
+		go.AddComponent<CircleCollider2D>().radius = 0.2f;
+		MobLeader leader = Fill(go.AddComponent<MobLeader>());
+		GameObject body = Make("body", go, 0f, y);
+		body.AddComponent<Animator>();
+		body.AddComponent<MobLeaderEvent>().mobLeader = leader;
+		return leader;
+	}
+
+	static void Pawn(string name)
+	{
+		GameObject go = Make(name, null, 10f, 10f);
+		go.AddComponent<CircleCollider2D>().radius = 0.08f;
+		MobMember member = go.AddComponent<MobMember>();
+		member.sprite = Make("sprite", go, 10f, 10f);
+		member.sprite.AddComponent<Renderer>();
+		GameObject body = Make("body", go, 10f, 10f);
+		body.AddComponent<Animator>();
+		body.AddComponent<MobMenberEvent>().mobMember = member;
+	}
+
+	static void Effect(string name)
+	{
+		GameObject go = Make(name, null, 10f, 10f);
+		go.AddComponent<Animation>();
+		Make("label", go).AddComponent<UILabel>();
+	}
+
+	public MatchScene()
+	{
+		TutorialManager.setEnableTutorial(false);
+		MenuScene.Managers();
+		new GameObject("inAppPurchase").AddComponent<InAppPurchase>();
+		Make("tutorialPanel");
+		camera = Make("mainCamera").AddComponent<Camera>();
+		camera.orthographicSize = 2.22f;
+		Make("scoutPoint", null, 10f, 10f);
+		Make("scoutPanel");
+		Make("timeAttackModePanel");
+		Make("survivalModePanel");
+		Make("normalHitEffect", null, 10f, 10f);
+		Make("mobReboundEffect", null, 10f, 10f);
+		Effect("onHitTimeAttackEffect");
+		Effect("onHitSurvivalEffect");
+		Make("jetTrailEffect", null, 10f, 10f).AddComponent<TrailRenderer>();
+		Make("jetTrailEffect2", null, 10f, 10f).AddComponent<TrailRenderer>();
+		Pawn("protesterChess");
+		Pawn("governerChess");
+		yingluck = Leader("yingluck", -1.25f);
+		suthep = Leader("suthep", 1.25f);
+
+		GameObject bulletObject = Make("bullet", null, 10f, 10f);
+		bulletObject.AddComponent<Animation>();
+		bulletObject.AddComponent<CircleCollider2D>().radius = 0.06f;
+		bullet = Fill(bulletObject.AddComponent<Bullet>());
+		bullet.yellowSprite.AddComponent<Renderer>();
+		bullet.redSprite.AddComponent<Renderer>();
+
+		GameObject leafParticle = Make("leafParticle");
+		leafParticle.AddComponent<leafParticleController>();
+		Make("leafType1Particle", leafParticle).AddComponent<ParticleSystem>();
+		Make("leafType2Particle", leafParticle).AddComponent<ParticleSystem>();
+		GameObject uiObject = Make("mainGameUi");
+		ui = uiObject.AddComponent<MainGameUi>();
+		ui.leafParticle = leafParticle;
+		ui.yingluck = yingluck.gameObject;
+		ui.suthep = suthep.gameObject;
+		string[] effects = { "explosionEffect", "purpleWaterEffect", "govermentHeroFlyingEffect", "sonicBoomEffect", "protesterHeroRunningEffect" };
+		string[] names = { "explosion", "government_verticalDestroy", "government_HorizontalDestroy", "protester_verticalDestroy", "protester_HorizontalDestroy" };
+		for (int i = 0; i < effects.Length; i++)
+		{
+			GameObject effect = Make(names[i], null, 10f, 10f);
+			Fill(effect.AddComponent<SpecialAbilityEffect>());
+			Make("body", effect, 10f, 10f).AddComponent<Animator>();
+			typeof(MainGameUi).GetField(effects[i]).SetValue(ui, effect);
+		}
+		Fill(ui);
+		ui.quitConfirmDialogPanel.AddComponent<Animator>();
+		Make("label", ui.redAbilityTagCutscene).AddComponent<UILabel>();
+		Make("label", ui.yellowAbilityTagCutscene).AddComponent<UILabel>();
+		foreach (GameObject label in new[] { ui.timeAttackTimerLabel, ui.killedCountCommonLabel, ui.killedCountSurvivalLabel })
+			Make("label", label).AddComponent<UILabel>();
+		foreach (GameObject particle in new[] { ui.particle1, ui.particle2, ui.particle3, ui.particle4 })
+			particle.AddComponent<TweenPosition>();
+		foreach (GameObject fog in new[] { ui.fog1, ui.fog2 })
+			Make("body", fog).AddComponent<Animator>();
+		OnFinished(ui.fogPanel, null, 2);
+		OnFinished(ui.comboLabel, ui.endPlayComboTag);
+		OnFinished(ui.comboPanel, null);
+		OnFinished(ui.mobLeaderHPPlus, ui.onEndAnimateGotHp);
+		OnFinished(ui.gotNewSpecialAbilityLabel, ui.onEndAnimateGotNewSpacialAbility);
+		OnFinished(ui.gotBonusPawnPanel, ui.onDownSideAutoSpawnTagHide);
+		OnFinished(ui.timesUpPanel, ui.endShowTimesUp);
+
+		GameObject board = Make("gamePlay");
+		board.AddComponent<GameStateChanger>();
+		gamePlay = Fill(board.AddComponent<GamePlay>());
+		foreach (GameObject label in new[] { gamePlay.windLabelOne, gamePlay.windLabelTwo, gamePlay.windLabelThree }) label.AddComponent<UILabel>();
+		Make("assets").AddComponent<SceneAssets>();
+	}
+
+	public Vector3 Screen(Vector3 world) { return camera.WorldToScreenPoint(world); }
+
+	/// <summary>A tap on the board at a world point, as a frame of input.</summary>
+	public void Tap(Vector3 world)
+	{
+		EngineHost.MouseDown(Screen(world));
+		EngineHost.RunFrame();
+		EngineHost.MouseUp(Screen(world));
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>
+	/// A player's shot: press on the pawn, drag to the target aimed against the wind as a player
+	/// would, and release.
+	/// </summary>
+	public void Shoot(GameObject pawn, Vector3 target)
+	{
+		EngineHost.RunFor(0.5f);
+		Vector3 start = pawn.transform.position;
+		EngineHost.MouseDown(Screen(start));
+		pawn.SendMessage("OnMouseDown");
+		EngineHost.RunFrame();
+		EngineHost.RunFrame();
+		Wind wind = GamePlay.getWind();
+		int steps = 6;
+		float dragTime = (steps + 1) / 60f;
+		Vector2 d = wind.getDirection();
+		Vector3 aim = target - new Vector3(d.x, d.y, 0f) * (0.5f * wind.getForce() * dragTime * dragTime);
+		for (int i = 1; i <= steps; i++)
+		{
+			EngineHost.MouseMove(Screen(Vector3.Lerp(start, aim, i / (float)steps)));
+			EngineHost.RunFrame();
+		}
+		EngineHost.MouseUp(Screen(aim));
+		EngineHost.RunFrame();
+	}
+}
+
+/// <summary>
+/// What the scene's assets do and the engine does not here: Mecanim clips send their end events
+/// a moment after a parameter starts them, and a moving attack collider that reaches a pawn's or
+/// a leader's circle sends OnTriggerEnter2D to it.
+/// </summary>
+public class SceneAssets : MonoBehaviour
+{
+	public static float clipLength = 0.3f;
+	static readonly string[][] clips = { new[] { "trow", "onDoneTrowAnimation" }, new[] { "die", "onDoneDieAnimation" },
+		new[] { "hit", "onDoneWasHitAnimation" }, new[] { "useAbility", null } };
+	static readonly string[] attacks = { "bullet", "explosionRigidBody", "purpleWater", "governmentHeroFlying", "sonicBoom", "protestHeroRunning" };
+	readonly Dictionary<(Animator, string), float> started = new Dictionary<(Animator, string), float>();
+	readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+	void LateUpdate()
+	{
+		foreach (Animator animator in EngineHost.FindAll<Animator>())
+		{
+			if (!animator.gameObject.activeInHierarchy) continue;
+			foreach (string[] clip in clips)
+			{
+				var key = (animator, clip[0]);
+				bool on = animator.parameters.TryGetValue(clip[0], out object value) && (bool)value;
+				if (!on) { started.Remove(key); continue; }
+				if (!started.ContainsKey(key)) started[key] = Time.time;
+				else if (started[key] >= 0f && Time.time - started[key] >= clipLength)
+				{
+					started[key] = -1f;
+					if (clip[1] != null) animator.gameObject.SendMessage(clip[1], null, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
+		List<Collider2D> colliders = EngineHost.FindAll<Collider2D>();
+		foreach (Collider2D attack in colliders)
+		{
+			if (System.Array.IndexOf(attacks, attack.gameObject.name) < 0) continue;
+			foreach (Collider2D target in colliders)
+			{
+				if (target.GetComponent<MobMember>() == null && target.GetComponent<MobLeader>() == null) continue;
+				bool overlap = attack.isActiveAndEnabled && target.isActiveAndEnabled
+					&& Vector3.Distance(attack.transform.position, target.transform.position) < Radius(attack) + Radius(target);
+				if (!overlap) touching.Remove((attack, target));
+				else if (touching.Add((attack, target))) target.gameObject.SendMessage("OnTriggerEnter2D", attack, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+
+	static float Radius(Collider2D collider) { return collider is CircleCollider2D circle ? circle.radius : 0.1f; }
+}
