@@ -2365,15 +2365,15 @@ public class MainGameUi : MonoBehaviour {
 	}
 
 	public void updateStartAnimateFog() {
-		int count = 0;
-		foreach (float time in fogTimeAnimateList) {
+		// Indexed, as the loop marks entries of the list it walks.
+		for (int count = 0; count < fogTimeAnimateList.Count; count++) {
+			float time = fogTimeAnimateList[count];
 			// An object starts once its delay falls below 1 − fogAnimateTime. The value 100 marks
 			// it as started, and when all objects are marked the timer is set to zero.
 			if (time < (1f - fogAnimateTime)) {
 				fogList[count].GetComponentInChildren<Animator>().SetBool("play",true);
 				fogTimeAnimateList[count] = 100f;
 			}
-			count++;
 		}
 
 		bool isNeedAnimate = false;

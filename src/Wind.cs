@@ -15,6 +15,8 @@ public class Wind {
 
 	public void initialWind()
 	{
+		// The cap is read on each roll, so every match uses its own settings.
+		maxWindForce = GameManager.getSingleton().getGameSetting().getMaxWindForce();
 		int x = GameUtility.getRandomIntValue(1,-1);
 		int y = GameUtility.getRandomIntValue(1,-1);
 		direction = new Vector2(x,y);

@@ -65,4 +65,170 @@ public class MatchTests : GameTest
 		EngineHost.RunFrames(2);
 		Assert.Equal("result", EngineHost.loadedScene);
 	}
+
+	/// <summary>Starts the match and plays the placement until the first-turn tap is awaited.</summary>
+	static void PlaceAndWaitForFirstTouch(MatchScene scene)
+	{
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
+		EngineHost.RunFrame();
+		scene.ui.OnClickDownSideAutoSpawnButton();
+		if (!GameManager.getSingleton().getGameSetting().isPlayerTwoComputer()) scene.ui.OnClickUpSideAutoSpawnButton();
+		Assert.True(RunUntil(() => State() == GAMESTATE.FIND_FIRST_TOUCH));
+	}
+
+	[Fact]
+	public void TheComputerRollsForTheFirstTurnAndHitsItsTargetDespiteTheWind()
+	{
+		GameSetting setting = Campaign(5);
+		setting.setIsPlayerTwoCanUseAbility(false);
+		setting.setComputerAccuracy(100);
+		setting.setOneShotProbability(100);
+		MatchScene scene = new MatchScene();
+		PlaceAndWaitForFirstTouch(scene);
+
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+		Assert.Equal(MobFaction.PROTESTER, GamePlay.getCurrentMobFactionTurn());
+		GameObject target = GamePlay.getMob(MobFaction.GOVERNMENT).getMobMemberList()[0];
+		Assert.True(RunUntil(() => State() == GAMESTATE.PLAYER_DRAG_MOUSE_ATTACK));
+		Assert.Equal(MobFaction.PROTESTER, GamePlay.getCurrentAttackerMob().GetComponent<MobMember>().faction);
+		Assert.True(RunUntil(() => State() == GAMESTATE.PLAY_ANIMATE_MOTION));
+		Assert.Contains(GamePlay.getBulletRoute(), p => Vector3.Distance(p, target.transform.position) < 0.14f);
+		Assert.True(RunUntil(() => GamePlay.getCurrentMobFactionTurn() == MobFaction.GOVERNMENT));
+
+		Assert.True(target == null || target.GetComponent<MobMember>().isWillDestroy());
+		Assert.Equal(1, GamePlay.getMob(MobFaction.PROTESTER).getStatistic().getHitCount());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void EachMatchRollsItsWindUnderItsOwnCap()
+	{
+		GameSetting setting = Campaign(1);
+		new MatchScene();
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
+		for (int i = 0; i < 40; i++)
+		{
+			GamePlay.getWind().initialWind();
+			Assert.True(GamePlay.getWind().getCurrentWindForce() <= WindForce.WIND_FORCE_SLOW);
+		}
+	}
+
+	/// <summary>A versus match between two players, each side placing its first pawns by hand.</summary>
+	static MatchScene Versus(Vector3[] governmentPawns, Vector3[] protesterPawns)
+	{
+		GameSetting setting = GameManager.getSingleton().getGameSetting();
+		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
+		setting.setPlayerTwoMobFaction(MobFaction.PROTESTER);
+		PresetSettings.loadVersusComputer(setting);
+		setting.setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_VERSUS);
+		setting.setPlayerTwoIsComputer(false);
+		setting.setNumberOfMobMember(5);
+		MatchScene scene = new MatchScene();
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
+		EngineHost.RunFrame();
+		foreach (Vector3 pawn in governmentPawns.Concat(protesterPawns)) scene.Tap(pawn);
+		scene.ui.OnClickDownSideAutoSpawnButton();
+		scene.ui.OnClickUpSideAutoSpawnButton();
+		Assert.True(RunUntil(() => State() == GAMESTATE.FIND_FIRST_TOUCH));
+		EngineHost.RunFor(0.6f);
+		scene.Tap(new Vector3(0.9f, -1.4f, 0f));
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+		Assert.Equal(MobFaction.GOVERNMENT, GamePlay.getCurrentMobFactionTurn());
+		return scene;
+	}
+
+	static GameObject PawnAt(MobFaction faction, Vector3 position)
+	{
+		return GamePlay.getMob(faction).getMobMemberList().OrderBy(m => Vector3.Distance(m.transform.position, position)).First();
+	}
+
+	[Fact]
+	public void ADoubleHitIsReplayedAtHalfSpeedAndTheSkipButtonEndsAReplay()
+	{
+		MatchScene scene = Versus(new[] { new Vector3(0f, -0.8f, 0f), new Vector3(0.6f, -0.6f, 0f), new Vector3(0.6f, -0.9f, 0f) },
+			new[] { new Vector3(0f, 0.5f, 0f), new Vector3(0f, 0.8f, 0f), new Vector3(0.6f, 1f, 0f) });
+		scene.Shoot(PawnAt(MobFaction.GOVERNMENT, new Vector3(0f, -0.8f, 0f)), new Vector3(0f, 0.95f, 0f));
+		var seen = new System.Collections.Generic.List<GAMESTATE>();
+		float replaySpeed = 0f;
+		Assert.True(RunUntil(() =>
+		{
+			if (seen.Count == 0 || seen[seen.Count - 1] != State()) seen.Add(State());
+			if (State() == GAMESTATE.PLAY_REPLAY) replaySpeed = Time.timeScale;
+			return State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK;
+		}));
+		int combo = seen.IndexOf(GAMESTATE.PLAY_COMBO_TAG);
+		Assert.Equal(new[] { GAMESTATE.PLAY_COMBO_TAG, GAMESTATE.PLAY_TROW_BULLET_ANIMATE_REPLAY, GAMESTATE.PLAY_REPLAY, GAMESTATE.END_REPLAY, GAMESTATE.ENDTURN },
+			seen.Skip(combo).Take(5).ToArray());
+		Assert.Equal(0.5f, replaySpeed);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(MobFaction.PROTESTER, GamePlay.getCurrentMobFactionTurn());
+
+		scene.Shoot(PawnAt(MobFaction.PROTESTER, new Vector3(0.6f, 1f, 0f)), new Vector3(0.6f, -1.05f, 0f));
+		Assert.True(RunUntil(() => State() == GAMESTATE.PLAY_REPLAY));
+		scene.gamePlay.skipReplayButton();
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK, 0.5f));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(MobFaction.GOVERNMENT, GamePlay.getCurrentMobFactionTurn());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Theory]
+	[InlineData(GameTimeMode.NIGHT)]
+	[InlineData(GameTimeMode.NOON)]
+	public void ANightMatchLightsTheAttackingSideAndFogsTheFarHalf(GameTimeMode time)
+	{
+		GameSetting setting = Campaign(4);
+		setting.setGameTimeMode(time);
+		MatchScene scene = new MatchScene();
+		PlaceAndWaitForFirstTouch(scene);
+		scene.Tap(new Vector3(0f, -0.8f, 0f));
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+		EngineHost.RunFrames(3);
+
+		if (time == GameTimeMode.NIGHT)
+		{
+			float side = GamePlay.getCurrentMobFactionTurn() == MobFaction.GOVERNMENT ? -1f : 1f;
+			Assert.True(scene.gamePlay.spotLightSprite.activeSelf);
+			Assert.False(scene.gamePlay.spotLightSprite2.activeSelf);
+			Assert.Equal(0.95f * side, scene.gamePlay.spotLightSprite.transform.position.y, 3);
+			Assert.Equal(0.25f, RenderSettings.ambientLight.r, 3);
+			Assert.True(scene.ui.fogPanel.activeSelf);
+			Transform[] fog = scene.ui.fogPanel.GetComponentsInChildren<Transform>(true).Where(t => t.parent == scene.ui.fogPanel.transform).ToArray();
+			Assert.Equal(setting.getFogCount(), fog.Length);
+			Assert.Equal(fog.Length / 7 * 7, fog.Count(f => f.position.y * side < -0.3f));
+		}
+		else
+		{
+			Assert.False(scene.gamePlay.spotLightSprite.activeSelf);
+			Assert.False(scene.ui.fogPanel.activeSelf);
+			Assert.False(scene.ui.specialAbilityLightSprite.activeSelf);
+			Assert.False(scene.ui.bombLightSprite.activeSelf);
+			Assert.False(scene.bullet.bulletLightSprite.activeSelf);
+		}
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void QuittingAVersusMatchGivesItToPlayerTwoAndGoesBackToTheMenuBehindAnAd()
+	{
+		AdsManager ads = AdsManager.getSingleton();
+		ads.addAdNetwork(AdNetworkType.AD_NETWORK_UNITY_ADS);
+		ads.initialize();
+		MatchScene scene = Versus(new Vector3[0], new Vector3[0]);
+
+		EngineHost.KeyDown(KeyCode.Escape);
+		EngineHost.RunFrame();
+		Assert.True(scene.ui.quitConfirmDialogPanel.activeSelf);
+		scene.ui.OnClickYesQuitConfirmButton();
+		EngineHost.RunFrames(5);
+
+		Assert.Equal(GAMESTATE.ENDGAME, State());
+		Assert.Equal(MobFaction.PROTESTER, GameManager.getSingleton().getGameResult().getWinnerStatistic().getMobFaction());
+		Assert.True(scene.ui.LoadingSprite.activeSelf);
+		Assert.False(ads.isInterstitialAdShowing());
+		Assert.Equal("mainMenu", EngineHost.loadedScene);
+		Assert.Equal("mainMenu", MainMenuManager.getFirstActiveMenu());
+		Assert.False(TutorialManager.isEnableTutorial());
+		Assert.Empty(EngineHost.errors);
+	}
 }

@@ -1,7 +1,8 @@
 // Stand-ins for the ad SDKs (ad services): Unity Ads, AdBuddiz and AdMob. No network: an ad
-// requested is ready at once, and showing it reports it closed. `showFails` (host-facing, for a
+// requested is ready at once, and showing it reports it closed on the next frame. `showFails` (host-facing, for a
 // test's own call) makes the next shows fail with the SDK's message, as with no fill.
 using System;
+using UnityEngine;
 
 namespace UnityEngine.Advertisements
 {
@@ -20,7 +21,8 @@ namespace UnityEngine.Advertisements
 		public static bool IsReady() { return isInitialized; }
 		public static void Show(ShowOptions options)
 		{
-			options?.resultCallback?.Invoke(showFails || !isInitialized ? ShowResult.Failed : ShowResult.Finished);
+			ShowResult result = showFails || !isInitialized ? ShowResult.Failed : ShowResult.Finished;
+			EngineHost.NextFrame(() => options?.resultCallback?.Invoke(result));
 		}
 		internal static void Reset() { isInitialized = false; showFails = false; }
 	}
@@ -41,8 +43,8 @@ public static class AdBuddizBinding
 	public static bool IsReadyToShowAd() { return cached; }
 	public static void ShowAd()
 	{
-		if (showFails || !cached) { didFailToShowAd?.Invoke("NO_MORE_AVAILABLE_ADS"); return; }
-		didHideAd?.Invoke();
+		if (showFails || !cached) { EngineHost.NextFrame(() => didFailToShowAd?.Invoke("NO_MORE_AVAILABLE_ADS")); return; }
+		EngineHost.NextFrame(() => didHideAd?.Invoke());
 	}
 	internal static void Reset() { publisherKey = null; cached = false; showFails = false; didHideAd = null; didFailToShowAd = null; }
 }
@@ -76,9 +78,9 @@ namespace GoogleMobileAds.Api
 		public bool IsLoaded() { return loaded; }
 		public void Show()
 		{
-			if (showFails || !loaded) { OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "No fill for " + adUnitId }); return; }
+			if (showFails || !loaded) { EngineHost.NextFrame(() => OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "No fill for " + adUnitId })); return; }
 			loaded = false;
-			OnAdClosed?.Invoke(this, EventArgs.Empty);
+			EngineHost.NextFrame(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
 		}
 		public void Destroy() { destroyed = true; loaded = false; }
 	}

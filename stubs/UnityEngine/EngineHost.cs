@@ -354,7 +354,8 @@ namespace UnityEngine
 			}));
 		}
 
-		internal static void AfterFrame(Action action) { if (inFrame) endOfFrame.Add(action); else action(); }
+		/// <summary>For the stand-ins of outside services: their answers come on a later frame.</summary>
+		public static void NextFrame(Action action) { timers.Add(new KeyValuePair<float, Action>(Time.time, action)); }
 	}
 
 	public sealed class Coroutine
