@@ -56,7 +56,7 @@ public class ExplosionEffect : MonoBehaviour
 			// count hit
 			if (hitCount > 0) {
 				if (GamePlay.getCurrentMobFactionTurn () == MobFaction.PROTESTER) {
-					GamePlay.getMob (MobFaction.PROTESTER).onDestroyEnemy (GamePlay.getDieMobEachTurnCount (MobFaction.PROTESTER));
+					GamePlay.getMob (MobFaction.PROTESTER).onDestroyEnemy (GamePlay.getDieMobEachTurnCount (MobFaction.GOVERNMENT));
 				} else {
 					GamePlay.getMob (MobFaction.GOVERNMENT).onDestroyEnemy (GamePlay.getDieMobEachTurnCount (MobFaction.PROTESTER));
 				}		

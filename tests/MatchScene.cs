@@ -115,11 +115,17 @@ public class MatchScene
 		ui.suthep = suthep.gameObject;
 		string[] effects = { "explosionEffect", "purpleWaterEffect", "govermentHeroFlyingEffect", "sonicBoomEffect", "protesterHeroRunningEffect" };
 		string[] names = { "explosion", "government_verticalDestroy", "government_HorizontalDestroy", "protester_verticalDestroy", "protester_HorizontalDestroy" };
+		string[] attacks = { "explosionRigidBody", "purpleWater", "governmentHeroFlying", "sonicBoom", "protestHeroRunning" };
 		for (int i = 0; i < effects.Length; i++)
 		{
 			GameObject effect = Make(names[i], null, 10f, 10f);
-			Fill(effect.AddComponent<SpecialAbilityEffect>());
-			Make("body", effect, 10f, 10f).AddComponent<Animator>();
+			SpecialAbilityEffect special = effect.AddComponent<SpecialAbilityEffect>();
+			GameObject body = Make("body", effect, 10f, 10f);
+			body.AddComponent<Animator>();
+			body.AddComponent<SpecialAbilityEffectEvent>().specialAbilityEffect = special;
+			special.targetForCameraReplay = Make(attacks[i], effect, 10f, 10f);
+			special.targetForCameraReplay.AddComponent<CircleCollider2D>().radius = i == 0 ? 0.25f : 0.1f;
+			Fill(special);
 			typeof(MainGameUi).GetField(effects[i]).SetValue(ui, effect);
 		}
 		Fill(ui);
@@ -198,9 +204,40 @@ public class SceneAssets : MonoBehaviour
 	static readonly string[] attacks = { "bullet", "explosionRigidBody", "purpleWater", "governmentHeroFlying", "sonicBoom", "protestHeroRunning" };
 	readonly Dictionary<(Animator, string), float> started = new Dictionary<(Animator, string), float>();
 	readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+	readonly Dictionary<SpecialAbilityEffect, float> effects = new Dictionary<SpecialAbilityEffect, float>();
+
+	/// <summary>
+	/// An ability effect's clip: it starts (onStartAnimation), its attack part stays on the bomb's
+	/// point or sweeps its line across the board, and it ends (onDoneAnimation).
+	/// </summary>
+	void PlayEffects()
+	{
+		foreach (SpecialAbilityEffect effect in EngineHost.FindAll<SpecialAbilityEffect>())
+		{
+			Animator animator = effect.GetComponentsInChildren<Animator>(true)[0];
+			bool on = effect.gameObject.activeInHierarchy && animator.parameters.TryGetValue("play", out object value) && (int)value == 1;
+			if (!on) { effects.Remove(effect); continue; }
+			if (!effects.ContainsKey(effect))
+			{
+				effects[effect] = Time.time;
+				animator.gameObject.SendMessage("onStartAnimation");
+			}
+			float elapsed = Time.time - effects[effect];
+			Vector3 start = effect.transform.position, sweep = Vector3.zero;
+			if (effect.name.Contains("vertical")) sweep = new Vector3(0f, -Mathf.Abs(start.y) / start.y * 4f, 0f);
+			else if (effect.name.Contains("Horizontal")) sweep = new Vector3(-Mathf.Abs(start.x) / start.x * 4f, 0f, 0f);
+			effect.targetForCameraReplay.transform.position = start + sweep * Mathf.Clamp01(elapsed / 1f);
+			if (elapsed >= 1f && effects[effect] >= 0f)
+			{
+				effects[effect] = -1000f;
+				animator.gameObject.SendMessage("onDoneAnimation");
+			}
+		}
+	}
 
 	void LateUpdate()
 	{
+		PlayEffects();
 		foreach (Animator animator in EngineHost.FindAll<Animator>())
 		{
 			if (!animator.gameObject.activeInHierarchy) continue;
