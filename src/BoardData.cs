@@ -112,7 +112,8 @@ public class BoardData{
     /// where pieces actually stand.
     /// </summary>
     public void relocateValidPoint(MobFaction faction,List<GameObject> mobMemberList){
-        if(faction == MobFaction.GOVERNMENT){	
+        // Filed by board side, as getRandomPointOnBoard and removeChessPoint file them.
+        if(isUpside(faction)){	
 
 			governmentChessPoint.Clear();
 

@@ -97,7 +97,7 @@ public class MatchScene
 		yingluck = Leader("yingluck", -1.25f);
 		suthep = Leader("suthep", 1.25f);
 
-		GameObject bulletObject = Make("bullet", null, 10f, 10f);
+		GameObject bulletObject = Make("bullet", null, -10f, 10f);
 		bulletObject.AddComponent<Animation>();
 		bulletObject.AddComponent<CircleCollider2D>().radius = 0.06f;
 		bullet = Fill(bulletObject.AddComponent<Bullet>());
@@ -118,12 +118,12 @@ public class MatchScene
 		string[] attacks = { "explosionRigidBody", "purpleWater", "governmentHeroFlying", "sonicBoom", "protestHeroRunning" };
 		for (int i = 0; i < effects.Length; i++)
 		{
-			GameObject effect = Make(names[i], null, 10f, 10f);
+			GameObject effect = Make(names[i], null, 20f + 2f * i, 20f);
 			SpecialAbilityEffect special = effect.AddComponent<SpecialAbilityEffect>();
-			GameObject body = Make("body", effect, 10f, 10f);
+			GameObject body = Make("body", effect, 20f + 2f * i, 20f);
 			body.AddComponent<Animator>();
 			body.AddComponent<SpecialAbilityEffectEvent>().specialAbilityEffect = special;
-			special.targetForCameraReplay = Make(attacks[i], effect, 10f, 10f);
+			special.targetForCameraReplay = Make(attacks[i], effect, 20f + 2f * i, 20f);
 			special.targetForCameraReplay.AddComponent<CircleCollider2D>().radius = i == 0 ? 0.25f : 0.1f;
 			Fill(special);
 			typeof(MainGameUi).GetField(effects[i]).SetValue(ui, effect);
@@ -153,6 +153,50 @@ public class MatchScene
 		Make("assets").AddComponent<SceneAssets>();
 	}
 
+	public static GAMESTATE State() { return GameManager.getSingleton().getGameState(); }
+
+	/// <summary>Runs frames until done, for at most the given seconds of game time.</summary>
+	public static bool RunUntil(System.Func<bool> done, float seconds = 30f)
+	{
+		float end = Time.time + seconds;
+		while (!done() && Time.time < end) EngineHost.RunFrame();
+		return done();
+	}
+
+	/// <summary>A versus match between two players, the first pawns placed by hand, government to play first.</summary>
+	public static MatchScene Versus(Vector3[] governmentPawns, Vector3[] protesterPawns)
+	{
+		GameSetting setting = GameManager.getSingleton().getGameSetting();
+		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
+		setting.setPlayerTwoMobFaction(MobFaction.PROTESTER);
+		PresetSettings.loadVersusComputer(setting);
+		setting.setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_VERSUS);
+		setting.setPlayerTwoIsComputer(false);
+		setting.setNumberOfMobMember(5);
+		MatchScene scene = new MatchScene();
+		Xunit.Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
+		EngineHost.RunFrame();
+		foreach (Vector3 pawn in governmentPawns) scene.Tap(pawn);
+		foreach (Vector3 pawn in protesterPawns) scene.Tap(pawn);
+		scene.ui.OnClickDownSideAutoSpawnButton();
+		scene.ui.OnClickUpSideAutoSpawnButton();
+		Xunit.Assert.True(RunUntil(() => State() == GAMESTATE.FIND_FIRST_TOUCH));
+		EngineHost.RunFor(0.6f);
+		scene.Tap(new Vector3(0.9f, -1.4f, 0f));
+		Xunit.Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+		return scene;
+	}
+
+	/// <summary>The side whose turn it is shoots sideways, then the game runs to the other side's turn.</summary>
+	public void ShootAside()
+	{
+		MobFaction side = GamePlay.getCurrentMobFactionTurn();
+		GameObject pawn = System.Linq.Enumerable.First(GamePlay.getMob(side).getMobMemberList(), m => !m.GetComponent<MobMember>().isWillDestroy());
+		Vector3 from = pawn.transform.position;
+		Shoot(pawn, new Vector3(from.x > 0 ? -1f : 1f, from.y, 0f));
+		Xunit.Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK && GamePlay.getCurrentMobFactionTurn() != side));
+	}
+
 	public Vector3 Screen(Vector3 world) { return camera.WorldToScreenPoint(world); }
 
 	/// <summary>A tap on the board at a world point, as a frame of input.</summary>
@@ -165,8 +209,8 @@ public class MatchScene
 	}
 
 	/// <summary>
-	/// A player's shot: press on the pawn, drag to the target aimed against the wind as a player
-	/// would, and release.
+	/// A player's shot: press on the pawn, drag to the target, and release; the end of the drag is
+	/// aimed against the wind, as a player who reads the compass would.
 	/// </summary>
 	public void Shoot(GameObject pawn, Vector3 target)
 	{
@@ -176,19 +220,25 @@ public class MatchScene
 		pawn.SendMessage("OnMouseDown");
 		EngineHost.RunFrame();
 		EngineHost.RunFrame();
-		Wind wind = GamePlay.getWind();
 		int steps = 6;
-		float dragTime = (steps + 1) / 60f;
-		Vector2 d = wind.getDirection();
-		Vector3 aim = target - new Vector3(d.x, d.y, 0f) * (0.5f * wind.getForce() * dragTime * dragTime);
-		for (int i = 1; i <= steps; i++)
+		for (int i = 1; i < steps; i++)
 		{
-			EngineHost.MouseMove(Screen(Vector3.Lerp(start, aim, i / (float)steps)));
+			EngineHost.MouseMove(Screen(Vector3.Lerp(start, target, i / (float)steps)));
 			EngineHost.RunFrame();
 		}
+		// The route keeps a point every 0.1 along the drag, so the drag goes a point past the target.
+		target += (target - start).normalized * 0.1f;
+		var route = GamePlay.getBulletRoute();
+		float points = route.Count + Vector3.Distance(route[route.Count - 1], target) / 0.1f;
+		float time = (GamePlay.getDragTime() + 2f / 60f) * (points - 1f) / points;
+		Wind wind = GamePlay.getWind();
+		Vector3 aim = target - new Vector3(wind.getDirection().x, wind.getDirection().y, 0f) * (0.5f * wind.getForce() * time * time);
+		EngineHost.MouseMove(Screen(aim));
+		EngineHost.RunFrame();
 		EngineHost.MouseUp(Screen(aim));
 		EngineHost.RunFrame();
 	}
+
 }
 
 /// <summary>
@@ -198,9 +248,8 @@ public class MatchScene
 /// </summary>
 public class SceneAssets : MonoBehaviour
 {
-	public static float clipLength = 0.3f;
-	static readonly string[][] clips = { new[] { "trow", "onDoneTrowAnimation" }, new[] { "die", "onDoneDieAnimation" },
-		new[] { "hit", "onDoneWasHitAnimation" }, new[] { "useAbility", null } };
+	static readonly string[][] clips = { new[] { "trow", "onDoneTrowAnimation", "0.3" }, new[] { "die", "onDoneDieAnimation", "1.2" },
+		new[] { "hit", "onDoneWasHitAnimation", "0.5" }, new[] { "useAbility", null, "0.5" } };
 	static readonly string[] attacks = { "bullet", "explosionRigidBody", "purpleWater", "governmentHeroFlying", "sonicBoom", "protestHeroRunning" };
 	readonly Dictionary<(Animator, string), float> started = new Dictionary<(Animator, string), float>();
 	readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
@@ -247,7 +296,7 @@ public class SceneAssets : MonoBehaviour
 				bool on = animator.parameters.TryGetValue(clip[0], out object value) && (bool)value;
 				if (!on) { started.Remove(key); continue; }
 				if (!started.ContainsKey(key)) started[key] = Time.time;
-				else if (started[key] >= 0f && Time.time - started[key] >= clipLength)
+				else if (started[key] >= 0f && Time.time - started[key] >= float.Parse(clip[2], System.Globalization.CultureInfo.InvariantCulture))
 				{
 					started[key] = -1f;
 					if (clip[1] != null) animator.gameObject.SendMessage(clip[1], null, SendMessageOptions.DontRequireReceiver);

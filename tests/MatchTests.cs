@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static MatchScene;
 
 public class MatchTests : GameTest
 {
@@ -14,16 +15,6 @@ public class MatchTests : GameTest
 		GameManager.getSingleton().getHallOfFameData();
 		return setting;
 	}
-
-	/// <summary>Runs frames until the phase is reached, for at most the given seconds of game time.</summary>
-	static bool RunUntil(System.Func<bool> done, float seconds = 30f)
-	{
-		float end = Time.time + seconds;
-		while (!done() && Time.time < end) EngineHost.RunFrame();
-		return done();
-	}
-
-	static GAMESTATE State() { return GameManager.getSingleton().getGameState(); }
 
 	[Fact]
 	public void ACampaignMatchIsPlayedToItsResult()
@@ -113,30 +104,6 @@ public class MatchTests : GameTest
 		}
 	}
 
-	/// <summary>A versus match between two players, each side placing its first pawns by hand.</summary>
-	static MatchScene Versus(Vector3[] governmentPawns, Vector3[] protesterPawns)
-	{
-		GameSetting setting = GameManager.getSingleton().getGameSetting();
-		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
-		setting.setPlayerTwoMobFaction(MobFaction.PROTESTER);
-		PresetSettings.loadVersusComputer(setting);
-		setting.setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_VERSUS);
-		setting.setPlayerTwoIsComputer(false);
-		setting.setNumberOfMobMember(5);
-		MatchScene scene = new MatchScene();
-		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
-		EngineHost.RunFrame();
-		foreach (Vector3 pawn in governmentPawns.Concat(protesterPawns)) scene.Tap(pawn);
-		scene.ui.OnClickDownSideAutoSpawnButton();
-		scene.ui.OnClickUpSideAutoSpawnButton();
-		Assert.True(RunUntil(() => State() == GAMESTATE.FIND_FIRST_TOUCH));
-		EngineHost.RunFor(0.6f);
-		scene.Tap(new Vector3(0.9f, -1.4f, 0f));
-		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
-		Assert.Equal(MobFaction.GOVERNMENT, GamePlay.getCurrentMobFactionTurn());
-		return scene;
-	}
-
 	static GameObject PawnAt(MobFaction faction, Vector3 position)
 	{
 		return GamePlay.getMob(faction).getMobMemberList().OrderBy(m => Vector3.Distance(m.transform.position, position)).First();
@@ -145,7 +112,7 @@ public class MatchTests : GameTest
 	[Fact]
 	public void ADoubleHitIsReplayedAtHalfSpeedAndTheSkipButtonEndsAReplay()
 	{
-		MatchScene scene = Versus(new[] { new Vector3(0f, -0.8f, 0f), new Vector3(0.6f, -0.6f, 0f), new Vector3(0.6f, -0.9f, 0f) },
+		MatchScene scene = MatchScene.Versus(new[] { new Vector3(0f, -0.8f, 0f), new Vector3(0.6f, -0.6f, 0f), new Vector3(0.6f, -0.9f, 0f) },
 			new[] { new Vector3(0f, 0.5f, 0f), new Vector3(0f, 0.8f, 0f), new Vector3(0.6f, 1f, 0f) });
 		scene.Shoot(PawnAt(MobFaction.GOVERNMENT, new Vector3(0f, -0.8f, 0f)), new Vector3(0f, 0.95f, 0f));
 		var seen = new System.Collections.Generic.List<GAMESTATE>();
@@ -214,7 +181,7 @@ public class MatchTests : GameTest
 		AdsManager ads = AdsManager.getSingleton();
 		ads.addAdNetwork(AdNetworkType.AD_NETWORK_UNITY_ADS);
 		ads.initialize();
-		MatchScene scene = Versus(new Vector3[0], new Vector3[0]);
+		MatchScene scene = MatchScene.Versus(new Vector3[0], new Vector3[0]);
 
 		EngineHost.KeyDown(KeyCode.Escape);
 		EngineHost.RunFrame();

@@ -39,6 +39,8 @@ public class MenuScene
 		SoundManager sound = new GameObject("soundManager").AddComponent<SoundManager>();
 		foreach (string music in new[] { "01 BgmEncourage", "02 BgmWars", "03 BgmVictory" })
 			sound.musicSounds.Add(new AudioClip { name = music, length = 60f });
+		foreach (string effect in new[] { "05 SfxButton", "14 SfxWarnTimeOut", "15 SfxTimeOut" })
+			sound.effectSounds.Add(new AudioClip { name = effect, length = 1f });
 		new GameObject("vibrationManager").AddComponent<VibrationManager>();
 	}
 
