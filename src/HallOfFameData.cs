@@ -12,6 +12,7 @@ public class HallOfFameData
 	{
 		this.yellowLeaderUsedStatistic = new UsedCharacterStatistic ("yellow");
 		this.redLeaderUsedStatistic = new UsedCharacterStatistic ("red");
+		this.neverRate = PlayerPrefs.GetString ("nRt", "n") == "y";
 	}
 
 	public bool isJustWinCampaignMode ()
