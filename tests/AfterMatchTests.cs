@@ -49,7 +49,7 @@ public class AfterMatchTests : GameTest
 		return rateUs;
 	}
 
-	static void Services()
+	public static void Services()
 	{
 		MenuScene.Managers();
 		Make("inAppPurchase").AddComponent<InAppPurchase>();
@@ -165,6 +165,22 @@ public class AfterMatchTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	/// <summary>The score result scene, with the services a match leaves running.</summary>
+	public static ScoreResult ScoreScene()
+	{
+		Services();
+		GameObject root = Make("scoreResultPanel");
+		foreach (string part in new[] { "timeWidget", "bestScoreWidget", "scoreWidget/goldStarParticle", "scoreWidget/scoreRibbon", "scoreWidget/scoreRibbonTh" })
+			MakePath(root, part);
+		AddAt<UILabel>(root, "woodHeadTitleSprite/titleLabel");
+		ScoreResult score = Fill(Make("scoreResult", root).AddComponent<ScoreResult>());
+		score.rateUsDialog.gameObject.AddComponent<Animation>();
+		score.rateUsDialog.gameObject.SetActive(false);
+		foreach (string trophy in new[] { "bronzeSurvival", "silverSurvival", "goldSurvival", "bronzeTimeAttack", "silverTimeAttack", "goldTimeAttack" })
+			Make(trophy, score.unlockedTrophyWidget).AddComponent<TweenAlpha>();
+		return score;
+	}
+
 	[Fact]
 	public void TheScoreScreenCountsUpToANewRecordAndKeepsIt()
 	{
@@ -180,17 +196,8 @@ public class AfterMatchTests : GameTest
 		GameResult gameResult = Result(MobFaction.PROTESTER, player);
 		gameResult.setPlayTime(95f);
 		manager.setGameResult(gameResult);
-		Services();
-		GameObject root = Make("scoreResultPanel");
-		foreach (string part in new[] { "timeWidget", "bestScoreWidget", "scoreWidget/goldStarParticle", "scoreWidget/scoreRibbon", "scoreWidget/scoreRibbonTh" })
-			MakePath(root, part);
-		AddAt<UILabel>(root, "woodHeadTitleSprite/titleLabel");
-		ScoreResult score = Fill(Make("scoreResult", root).AddComponent<ScoreResult>());
-		score.rateUsDialog.gameObject.AddComponent<Animation>();
-		score.rateUsDialog.gameObject.SetActive(false);
-		foreach (string trophy in new[] { "bronzeSurvival", "silverSurvival", "goldSurvival", "bronzeTimeAttack", "silverTimeAttack", "goldTimeAttack" })
-			Make(trophy, score.unlockedTrophyWidget).AddComponent<TweenAlpha>();
-
+		ScoreResult score = ScoreScene();
+		GameObject root = score.transform.parent.gameObject;
 		EngineHost.RunFrame();
 		Assert.Equal("27", score.currentScoreLabel.text);
 		Assert.Equal("1:35", score.usedTimeLabel.text);

@@ -209,8 +209,9 @@ public class MatchScene
 	}
 
 	/// <summary>
-	/// A player's shot: press on the pawn, drag to the target, and release; the end of the drag is
-	/// aimed against the wind, as a player who reads the compass would.
+	/// A player's shot: press on the pawn, drag through the target, and release. The drag is bent
+	/// against the wind, as a player who reads the compass would: each point of the route drifts
+	/// by half the force times the square of its time, so each is placed that far upwind.
 	/// </summary>
 	public void Shoot(GameObject pawn, Vector3 target)
 	{
@@ -220,21 +221,20 @@ public class MatchScene
 		pawn.SendMessage("OnMouseDown");
 		EngineHost.RunFrame();
 		EngineHost.RunFrame();
+		target += (target - start).normalized * 0.1f;
 		int steps = 6;
-		for (int i = 1; i < steps; i++)
+		Wind wind = GamePlay.getWind();
+		Vector3 upwind = -new Vector3(wind.getDirection().x, wind.getDirection().y, 0f) * (0.5f * wind.getForce());
+		float points = 1f + Vector3.Distance(start, target) / 0.1f;
+		float routeTime = (steps + 2) / 60f * (points - 1f) / points;
+		Vector3 aim = target;
+		for (int i = 1; i <= steps; i++)
 		{
-			EngineHost.MouseMove(Screen(Vector3.Lerp(start, target, i / (float)steps)));
+			float f = i / (float)steps;
+			aim = Vector3.Lerp(start, target, f) + upwind * (f * routeTime) * (f * routeTime);
+			EngineHost.MouseMove(Screen(aim));
 			EngineHost.RunFrame();
 		}
-		// The route keeps a point every 0.1 along the drag, so the drag goes a point past the target.
-		target += (target - start).normalized * 0.1f;
-		var route = GamePlay.getBulletRoute();
-		float points = route.Count + Vector3.Distance(route[route.Count - 1], target) / 0.1f;
-		float time = (GamePlay.getDragTime() + 2f / 60f) * (points - 1f) / points;
-		Wind wind = GamePlay.getWind();
-		Vector3 aim = target - new Vector3(wind.getDirection().x, wind.getDirection().y, 0f) * (0.5f * wind.getForce() * time * time);
-		EngineHost.MouseMove(Screen(aim));
-		EngineHost.RunFrame();
 		EngineHost.MouseUp(Screen(aim));
 		EngineHost.RunFrame();
 	}

@@ -1,6 +1,7 @@
 // Stand-ins for the ad SDKs (ad services): Unity Ads, AdBuddiz and AdMob. No network: an ad
 // requested is ready at once, and showing it reports it closed on the next frame. `showFails` (host-facing, for a
-// test's own call) makes the next shows fail with the SDK's message, as with no fill.
+// test's own call) makes the next shows fail with the SDK's message, as with no fill; `shown`
+// counts the ads that were put on screen.
 using System;
 using UnityEngine;
 
@@ -16,15 +17,17 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool showFails;
+		public static int shown;
 		public static bool isInitialized { get; private set; }
 		public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 		public static bool IsReady() { return isInitialized; }
 		public static void Show(ShowOptions options)
 		{
 			ShowResult result = showFails || !isInitialized ? ShowResult.Failed : ShowResult.Finished;
+			if (result == ShowResult.Finished) shown++;
 			EngineHost.NextFrame(() => options?.resultCallback?.Invoke(result));
 		}
-		internal static void Reset() { isInitialized = false; showFails = false; }
+		internal static void Reset() { isInitialized = false; showFails = false; shown = 0; }
 	}
 }
 
@@ -32,6 +35,7 @@ namespace UnityEngine.Advertisements
 public static class AdBuddizBinding
 {
 	public static bool showFails;
+	public static int shown;
 	public static Action didHideAd;
 	public static Action<string> didFailToShowAd;
 	static string publisherKey;
@@ -44,9 +48,10 @@ public static class AdBuddizBinding
 	public static void ShowAd()
 	{
 		if (showFails || !cached) { EngineHost.NextFrame(() => didFailToShowAd?.Invoke("NO_MORE_AVAILABLE_ADS")); return; }
+		shown++;
 		EngineHost.NextFrame(() => didHideAd?.Invoke());
 	}
-	internal static void Reset() { publisherKey = null; cached = false; showFails = false; didHideAd = null; didFailToShowAd = null; }
+	internal static void Reset() { publisherKey = null; cached = false; showFails = false; shown = 0; didHideAd = null; didFailToShowAd = null; }
 }
 
 namespace GoogleMobileAds.Api
@@ -68,6 +73,7 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		public static bool showFails;
+		public static int shown;
 		readonly string adUnitId;
 		bool loaded, destroyed;
 		public event EventHandler<EventArgs> OnAdClosed;
@@ -80,6 +86,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (showFails || !loaded) { EngineHost.NextFrame(() => OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "No fill for " + adUnitId })); return; }
 			loaded = false;
+			shown++;
 			EngineHost.NextFrame(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
 		}
 		public void Destroy() { destroyed = true; loaded = false; }

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK (a sign-in service): one local user, Graph calls served from
 // memory. Init calls back at once; login signs the local user in; "me/scores" keeps the score
 // posted, "{appId}/scores" lists the scores posted, "me/photos" takes the upload; a share posts
-// as shown and an app request goes to the ids given, as a user who adds nothing more.
+// as shown and an app request goes to the ids given, as a user who adds nothing more. Answers come
+// on the next frame, as from a network.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -70,7 +71,7 @@ namespace Facebook.Unity
 			Result r = new Result();
 			r.ResultDictionary["user_id"] = userId;
 			r.ResultDictionary["granted_permissions"] = string.Join(",", AccessToken.CurrentAccessToken.Permissions);
-			callback?.Invoke(r);
+			Answer(callback, r);
 		}
 
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }
@@ -84,7 +85,7 @@ namespace Facebook.Unity
 				r.ResultDictionary["request"] = (nextId++).ToString();
 				if (to != null) r.ResultDictionary["to"] = string.Join(",", to);
 			}
-			callback?.Invoke(r);
+			Answer(callback, r);
 		}
 
 		public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription,
@@ -92,7 +93,7 @@ namespace Facebook.Unity
 		{
 			Result r = LoggedIn();
 			if (r.Error == null) r.ResultDictionary["id"] = userId + "_" + nextId++;
-			callback?.Invoke(r);
+			Answer(callback, r);
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData = null)
@@ -103,7 +104,7 @@ namespace Facebook.Unity
 			else if (query == "me/scores" && method == HttpMethod.GET) r.ResultDictionary["data"] = ScoreList(userId);
 			else if (query == AppId + "/scores" && method == HttpMethod.GET) r.ResultDictionary["data"] = ScoreList(null);
 			else r.Error = "unsupported request " + method + " " + query;
-			callback?.Invoke(r);
+			Answer(callback, r);
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
@@ -116,10 +117,15 @@ namespace Facebook.Unity
 				r.ResultDictionary["id"] = id;
 			}
 			else if (r.Error == null) r.Error = "unsupported request " + method + " " + query;
-			callback?.Invoke(r);
+			Answer(callback, r);
 		}
 
 		internal static void Reset() { AccessToken.CurrentAccessToken = null; IsInitialized = false; scores.Clear(); photos.Clear(); }
+
+		static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
+		{
+			if (callback != null) EngineHost.NextFrame(() => callback(result));
+		}
 
 		static Result LoggedIn() { return new Result { Error = IsLoggedIn ? null : "not logged in" }; }
 

@@ -60,7 +60,7 @@ namespace UnityEngine
 			loading.Clear(); Input.Reset(); PlayerPrefs.Reload(); RenderSettings.ambientLight = Color.black;
 			// the other stand-ins' state
 			NGUITools.Reset(); Facebook.Unity.FB.Reset(); Purchasing.StandInBilling.paying = false;
-			Advertisements.Advertisement.Reset(); AdBuddizBinding.Reset(); GoogleMobileAds.Api.InterstitialAd.showFails = false; OneSignal.Reset();
+			Advertisements.Advertisement.Reset(); AdBuddizBinding.Reset(); GoogleMobileAds.Api.InterstitialAd.showFails = false; GoogleMobileAds.Api.InterstitialAd.shown = 0; OneSignal.Reset();
 		}
 
 		public static void SeedRandom(int seed) { Random.random = new System.Random(seed); }
@@ -355,7 +355,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>For the stand-ins of outside services: their answers come on a later frame.</summary>
-		public static void NextFrame(Action action) { timers.Add(new KeyValuePair<float, Action>(Time.time, action)); }
+		public static void NextFrame(Action action)
+		{
+			int frame = frameCount;
+			Action wait = null;
+			wait = () => { if (frameCount > frame) action(); else timers.Add(new KeyValuePair<float, Action>(Time.time, wait)); };
+			timers.Add(new KeyValuePair<float, Action>(Time.time, wait));
+		}
 	}
 
 	public sealed class Coroutine
