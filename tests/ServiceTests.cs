@@ -89,7 +89,7 @@ public class ServiceTests : GameTest
 	}
 
 	/// <summary>The share-photo dialog, as a menu panel holds it.</summary>
-	static FacebookUi ShareDialog(GameObject parent)
+	public static FacebookUi ShareDialog(GameObject parent)
 	{
 		GameObject dialog = Make("facebookUi", parent);
 		dialog.AddComponent<UIPanel>();

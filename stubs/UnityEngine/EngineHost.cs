@@ -29,6 +29,8 @@ namespace UnityEngine
 		/// <summary>The scenes that SceneManager was asked for, in order.</summary>
 		public static readonly List<string> loadedScenes = new List<string>();
 		public static readonly List<string> openedUrls = new List<string>();
+		/// <summary>Assets that Resources can load, by path; none ship here.</summary>
+		public static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		public static bool quitRequested;
 		public static int vibrations;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
@@ -54,7 +56,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			objects.Clear(); toWake.Clear(); coroutines.Clear(); timers.Clear(); endOfFrame.Clear();
-			errors.Clear(); log.Clear(); loadedScenes.Clear(); openedUrls.Clear(); guiTyped.Clear(); guiClicked.Clear();
+			errors.Clear(); log.Clear(); loadedScenes.Clear(); openedUrls.Clear(); resources.Clear(); guiTyped.Clear(); guiClicked.Clear();
 			quitRequested = false; vibrations = 0; inFrame = false; frameCount = 0;
 			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1;
 			loading.Clear(); Input.Reset(); PlayerPrefs.Reload(); RenderSettings.ambientLight = Color.black;

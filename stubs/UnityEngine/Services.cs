@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -153,11 +154,17 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>No assets exist here: loads find nothing.</summary>
+	/// <summary>No assets ship here: a load finds only what the host put in EngineHost.resources, as a blank placeholder.</summary>
 	public static class Resources
 	{
-		public static T Load<T>(string path) where T : Object { return null; }
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+		public static T Load<T>(string path) where T : Object
+		{
+			return EngineHost.resources.TryGetValue(path, out Object asset) ? asset as T : null;
+		}
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			return EngineHost.resources.Where(r => r.Key.StartsWith(path + "/")).Select(r => r.Value).OfType<T>().ToArray();
+		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
 	}
 
