@@ -50,14 +50,12 @@ namespace Facebook.Unity
 		static int nextId = 1;
 
 		public static string AppId { get { return "local-app"; } }
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 		/// <summary>The photos uploaded to "me/photos", by id (host-facing, for checks).</summary>
 		public static readonly Dictionary<string, WWWForm> photos = new Dictionary<string, WWWForm>();
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
-			IsInitialized = true;
 			onInitComplete();
 		}
 
@@ -120,7 +118,7 @@ namespace Facebook.Unity
 			Answer(callback, r);
 		}
 
-		internal static void Reset() { AccessToken.CurrentAccessToken = null; IsInitialized = false; scores.Clear(); photos.Clear(); }
+		internal static void Reset() { AccessToken.CurrentAccessToken = null; scores.Clear(); photos.Clear(); }
 
 		static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
 		{

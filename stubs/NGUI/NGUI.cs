@@ -36,10 +36,7 @@ public class UILabel : UIWidget
 	public string text { get; set; } = "";
 }
 
-public class UISprite : UIWidget
-{
-	public string spriteName { get; set; }
-}
+public class UISprite : UIWidget { }
 
 public class UITexture : UIWidget
 {
@@ -125,8 +122,6 @@ public abstract class UITweener : MonoBehaviour
 	bool tweenStarted;
 
 	protected UITweener() { enabledQuietly = false; }
-
-	public float tweenFactor { get { return factor; } }
 
 	public void PlayForward() { Play(1); }
 	public void PlayReverse() { Play(-1); }
