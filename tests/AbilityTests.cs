@@ -41,4 +41,35 @@ public class AbilityTests : GameTest
 		Assert.True(leader.isAlreadyUseAllBomb());
 		Assert.Empty(EngineHost.errors);
 	}
+
+	[Fact]
+	public void TheComputerPlaysACardAfterItsFirstTurn()
+	{
+		GameSetting setting = GameManager.getSingleton().getGameSetting();
+		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
+		setting.setPlayerTwoMobFaction(MobFaction.PROTESTER);
+		PresetSettings.loadCampaign(setting, 3);
+		setting.setComputerUseSpecialAbilityProbability(100);
+		MatchScene scene = new MatchScene();
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
+		EngineHost.RunFrame();
+		scene.ui.OnClickDownSideAutoSpawnButton();
+		Assert.True(RunUntil(() => State() == GAMESTATE.FIND_FIRST_TOUCH));
+
+		bool cutscene = false;
+		for (int turn = 0; turn < 6 && !cutscene; turn++)
+		{
+			Assert.True(RunUntil(() =>
+			{
+				cutscene |= State() == GAMESTATE.PLAY_CUTSCENE && GamePlay.getCurrentMobFactionTurn() == MobFaction.PROTESTER;
+				return State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK && GamePlay.getCurrentMobFactionTurn() == MobFaction.GOVERNMENT;
+			}));
+			if (!cutscene) scene.ShootAside();
+		}
+
+		Assert.True(cutscene);
+		Assert.NotEqual(ABILITYTYPE.NONE, scene.suthep.getCurrentAbilityType());
+		Assert.True(scene.suthep.isAlreadyUseAllBomb());
+		Assert.Empty(EngineHost.errors);
+	}
 }
