@@ -33,6 +33,8 @@ public abstract class GameTest : IDisposable
 		EngineHost.Reset();
 		EngineHost.SeedRandom(7);
 		foreach (var field in statics) field.Key.SetValue(null, Copy(field.Value, new Dictionary<object, object>(ReferenceEqualityComparer.Instance)));
+		// The game's own random numbers start from a fixed seed too, so a run plays the same way each time.
+		typeof(GameUtility).GetField("rnd", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(7));
 	}
 
 	/// <summary>The game's static fields as its types' initializers left them, taken once.</summary>
