@@ -82,7 +82,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>A blank object, as the scene holds it, under the parent if one is given.</summary>
-	protected static GameObject Make(string name, GameObject parent = null)
+	public static GameObject Make(string name, GameObject parent = null)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.SetParent(parent.transform);
@@ -113,7 +113,7 @@ public abstract class GameTest : IDisposable
 	/// Fills the component's empty public fields of object types with blank objects of each field's
 	/// type, named as the field, as loading a scene fills them.
 	/// </summary>
-	protected static T Fill<T>(T component) where T : Component
+	public static T Fill<T>(T component) where T : Component
 	{
 		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{

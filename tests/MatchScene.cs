@@ -16,23 +16,12 @@ public class MatchScene
 
 	static GameObject Make(string name, GameObject parent = null, float x = 0f, float y = 0f)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform);
+		GameObject go = GameTest.Make(name, parent);
 		go.transform.position = new Vector3(x, y, 0f);
 		return go;
 	}
 
-	static T Fill<T>(T component) where T : Component
-	{
-		foreach (var f in component.GetType().GetFields())
-		{
-			if (f.GetValue(component) is Object existing && existing) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue(component, Make(f.Name, component.gameObject));
-			else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform) && !f.FieldType.IsAbstract)
-				f.SetValue(component, Make(f.Name, component.gameObject).AddComponent(f.FieldType));
-		}
-		return component;
-	}
+	static T Fill<T>(T component) where T : Component { return GameTest.Fill(component); }
 
 	static void OnFinished(GameObject go, EventDelegate.Callback callback, int count = 1)
 	{

@@ -10,15 +10,10 @@ public class MenuTests : GameTest
 		void OnClick() { clicks++; }
 	}
 
-	static void Managers()
-	{
-		MenuScene.Managers();
-	}
-
 	[Fact]
 	public void SettingsTrayShowsEachToggleInTurnAndTheChoicesLastToTheNextStart()
 	{
-		Managers();
+		MenuScene.Managers();
 		GameObject tray = MakePath(MenuScene.Panel("logoMenu"), "SettingsUiWidget");
 		ClickProbe gear = tray.transform.Find("gearOnButton").gameObject.AddComponent<ClickProbe>();
 		OptionMenuEventListener options = tray.GetComponentInChildren<OptionMenuEventListener>();
@@ -48,7 +43,7 @@ public class MenuTests : GameTest
 		Assert.False(options.englishLanguageButton.activeSelf);
 
 		Restart();
-		Managers();
+		MenuScene.Managers();
 		EngineHost.RunFrame();
 		Assert.False(SoundManager.getSingleton().isBackgroundMusicEnable());
 		Assert.False(SoundManager.getSingleton().isSoundEffectEnable());
@@ -118,7 +113,7 @@ public class MenuTests : GameTest
 	public void ChoosingACampaignMatchLoadsTheSavedLevelsPresetAndAsksForTheLoadingScene()
 	{
 		PlayerPrefs.SetInt("redcplv", 3);
-		Managers();
+		MenuScene.Managers();
 		MainMenuEventListener menu = MainMenu();
 		SelectCharacterEventListener select = SelectCharacter(UnlockedDescDialog());
 		select.selectCharacterPanel.SetActive(false);
@@ -151,7 +146,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void VersusSettingsFollowTheTogglesAndThePawnCountScroll()
 	{
-		Managers();
+		MenuScene.Managers();
 		GameObject panel = MenuScene.Panel("gameSettingMenu");
 		GameSettingMenuEventListener settings = Make("gameSettingMenuEventListener", panel).AddComponent<GameSettingMenuEventListener>();
 		settings.gameSettingMenuPanel = panel;
@@ -181,7 +176,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void LockedModesStayDisabledUntilACampaignIsWon()
 	{
-		Managers();
+		MenuScene.Managers();
 		GameObject dialog = UnlockedDescDialog();
 		MainMenuEventListener menu = MainMenu();
 		EngineHost.RunFrame();
@@ -199,7 +194,7 @@ public class MenuTests : GameTest
 		GameManager.getSingleton().getHallOfFameData();
 		GameManager.getSingleton().saveCampaignLevel(PresetSettings.maxCampaignLevel + 1, MobFaction.PROTESTER);
 		Restart();
-		Managers();
+		MenuScene.Managers();
 		menu = MainMenu();
 		EngineHost.RunFrame();
 		Assert.True(menu.campaignPlusButton.GetComponent<UIButton>().isEnabled);
@@ -212,7 +207,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ALockedLeaderOpensTheUnlockDescriptionInsteadOfBeingPicked()
 	{
-		Managers();
+		MenuScene.Managers();
 		GameObject dialog = UnlockedDescDialog();
 		SelectCharacterEventListener select = SelectCharacter(dialog);
 		GameManager.getSingleton().getGameSetting().setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_SURVIVAL);
@@ -257,7 +252,7 @@ public class MenuTests : GameTest
 		setting.setGameTimeMode(GameTimeMode.NOON);
 		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
 		setting.setPlayerTwoMobFaction(MobFaction.PROTESTER);
-		Managers();
+		MenuScene.Managers();
 		GameObject screen = Make("loadingPanel");
 		AddAt<UILabel>(screen, "stageTextFrame/stageLabel");
 		screen.transform.Find("stageTextFrame").gameObject.SetActive(false);
@@ -292,7 +287,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void NavigationScreensOpenTheScreensTheyName()
 	{
-		Managers();
+		MenuScene.Managers();
 		GameObject mainMenu = Make("mainMenu");
 		mainMenu.SetActive(false);
 		GameObject credit = MenuScene.Panel("credit");
