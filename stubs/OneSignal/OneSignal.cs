@@ -24,14 +24,12 @@ public class OneSignal
 {
 	public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-	/// <summary>What the last EndInit set up: the app id and the opened-notification handler.</summary>
-	public static string appId;
+	/// <summary>What the last EndInit set up: the opened-notification handler.</summary>
 	public static NotificationOpened notificationOpened;
 	public static int startInitCount;
 
 	public class UnityBuilder
 	{
-		internal string appID;
 		internal NotificationOpened notificationOpenedDelegate;
 
 		public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
@@ -41,7 +39,6 @@ public class OneSignal
 		}
 		public void EndInit()
 		{
-			appId = appID;
 			notificationOpened = notificationOpenedDelegate;
 		}
 	}
@@ -49,8 +46,8 @@ public class OneSignal
 	public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
 	{
 		startInitCount++;
-		return new UnityBuilder { appID = appID };
+		return new UnityBuilder();
 	}
 
-	internal static void Reset() { appId = null; notificationOpened = null; startInitCount = 0; }
+	internal static void Reset() { notificationOpened = null; startInitCount = 0; }
 }

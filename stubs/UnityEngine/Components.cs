@@ -213,8 +213,7 @@ namespace UnityEngine
 	{
 		internal bool emitting = true;
 		internal float speed = 5f;
-		public int clearCount { get; private set; }
-		public void Clear() { clearCount++; }
+		public void Clear() { }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 		public MainModule main { get { return new MainModule(this); } }
 
