@@ -43,6 +43,32 @@ public class AbilityTests : GameTest
 	}
 
 	[Fact]
+	public void TheGovernmentsVerticalLineKillsTheProtestersOnItsLine()
+	{
+		MatchScene scene = MatchScene.Versus(new[] { new Vector3(0.5f, -0.6f, 0f) }, new[] { new Vector3(0.5f, 0.5f, 0f), new Vector3(0.5f, 1f, 0f), new Vector3(-0.5f, 0.7f, 0f) });
+		EngineHost.RunFor(0.5f);
+		GameObject[] protesters = GamePlay.getMob(MobFaction.PROTESTER).getMobMemberList().ToArray();
+		GameObject[] onLine = protesters.Where(pawn => Mathf.Abs(pawn.transform.position.x - 0.5f) < 0.18f).ToArray();
+		int governments = GamePlay.getMob(MobFaction.GOVERNMENT).getMobMemberCount();
+
+		scene.ui.onStatgeButtonClick("downMobStageButton");
+		EngineHost.RunFrame();
+		scene.ui.selectSpecialAbility("verticalDestroy");
+		EngineHost.RunFrame();
+		EngineHost.MouseMove(scene.Screen(new Vector3(0.5f, 0.7f, 0f)));
+		EngineHost.RunFrame();
+		scene.ui.selectAbilityEffectPoint();
+		Assert.True(RunUntil(() => State() == GAMESTATE.PLAY_EFFECT_SPECIAL_ABILITY));
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+
+		Assert.Equal(MobFaction.PROTESTER, GamePlay.getCurrentMobFactionTurn());
+		Assert.True(onLine.Length >= 2);
+		Assert.Equal(onLine, protesters.Where(pawn => pawn == null));
+		Assert.Equal(governments, GamePlay.getMob(MobFaction.GOVERNMENT).getMobMemberCount());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
 	public void TheComputerPlaysACardAfterItsFirstTurn()
 	{
 		GameSetting setting = GameManager.getSingleton().getGameSetting();

@@ -97,14 +97,10 @@ public class MatchScene
 		leafParticle.AddComponent<leafParticleController>();
 		Make("leafType1Particle", leafParticle).AddComponent<ParticleSystem>();
 		Make("leafType2Particle", leafParticle).AddComponent<ParticleSystem>();
-		GameObject uiObject = Make("mainGameUi");
-		ui = uiObject.AddComponent<MainGameUi>();
-		ui.leafParticle = leafParticle;
-		ui.yingluck = yingluck.gameObject;
-		ui.suthep = suthep.gameObject;
 		string[] effects = { "explosionEffect", "purpleWaterEffect", "govermentHeroFlyingEffect", "sonicBoomEffect", "protesterHeroRunningEffect" };
 		string[] names = { "explosion", "government_verticalDestroy", "government_HorizontalDestroy", "protester_verticalDestroy", "protester_HorizontalDestroy" };
 		string[] attacks = { "explosionRigidBody", "purpleWater", "governmentHeroFlying", "sonicBoom", "protestHeroRunning" };
+		GameObject[] effectObjects = new GameObject[effects.Length];
 		for (int i = 0; i < effects.Length; i++)
 		{
 			GameObject effect = Make(names[i], null, 20f + 2f * i, 20f);
@@ -115,8 +111,15 @@ public class MatchScene
 			special.targetForCameraReplay = Make(attacks[i], effect, 20f + 2f * i, 20f);
 			special.targetForCameraReplay.AddComponent<CircleCollider2D>().radius = i == 0 ? 0.25f : 0.1f;
 			Fill(special);
-			typeof(MainGameUi).GetField(effects[i]).SetValue(ui, effect);
+			effectObjects[i] = effect;
 		}
+		// The effects start before mainGameUi, whose Start hides purpleWaterEffect.
+		GameObject uiObject = Make("mainGameUi");
+		ui = uiObject.AddComponent<MainGameUi>();
+		ui.leafParticle = leafParticle;
+		ui.yingluck = yingluck.gameObject;
+		ui.suthep = suthep.gameObject;
+		for (int i = 0; i < effects.Length; i++) typeof(MainGameUi).GetField(effects[i]).SetValue(ui, effectObjects[i]);
 		Fill(ui);
 		ui.quitConfirmDialogPanel.AddComponent<Animator>();
 		Make("label", ui.redAbilityTagCutscene).AddComponent<UILabel>();
