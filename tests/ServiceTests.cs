@@ -47,7 +47,7 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void RemovingAdsFailsUnpaidAndOncePaidHidesTheButtonAndSkipsTheAds()
+	public void RemovingAdsFailsUnpaidAndOncePaidHidesTheButtonAndSkipsTheAdsUntilClearAds()
 	{
 		GameManager.getSingleton().getGameSetting().setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_TIME_ATTACK);
 		ScoreResult score = AfterMatchTests.ScoreScene();
@@ -85,6 +85,24 @@ public class ServiceTests : GameTest
 		EngineHost.RunFrames(2);
 		Assert.Equal(0, Advertisement.shown + AdBuddizBinding.shown + GoogleMobileAds.Api.InterstitialAd.shown);
 		Assert.Equal("mainMenu", EngineHost.loadedScene);
+
+		Restart();
+		GameManager.getSingleton().getGameSetting().setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_TIME_ATTACK);
+		score = AfterMatchTests.ScoreScene();
+		EngineHost.RunFrames(3);
+		InAppPurchase.getSingleton().InitializePurchasing();
+		Assert.True(InAppPurchase.getSingleton().isAlreadyBuyNoAds());
+		EngineHost.RunFor(3f);
+		score.onEndButtonClicked();
+		EngineHost.RunFrames(2);
+		Assert.Equal(0, Advertisement.shown + AdBuddizBinding.shown + GoogleMobileAds.Api.InterstitialAd.shown);
+
+		Make("editSaveData").AddComponent<EditSaveDataScript>().onClearAdsClick();
+		Restart();
+		Make("inAppPurchase").AddComponent<InAppPurchase>();
+		EngineHost.RunFrame();
+		InAppPurchase.getSingleton().InitializePurchasing();
+		Assert.False(InAppPurchase.getSingleton().isAlreadyBuyNoAds());
 		Assert.Empty(EngineHost.errors);
 	}
 

@@ -1,6 +1,7 @@
-// Stand-in for Unity IAP (a billing service): answers unpaid. Initialize hands the listener the
-// products that the builder added, none with a receipt; a purchase fails unless a test's own call
-// to StandInBilling.PayNextPurchase has told it to pay; restoring restores nothing.
+// Stand-in for Unity IAP (a billing service): answers unpaid. A purchase fails unless a test's own
+// call to StandInBilling.PayNextPurchase has told it to pay; a paid one keeps its receipt in a file
+// under persistentDataPath/Unity/UnityPurchasing, which Initialize hands back on the product.
+// Nothing else writes a receipt; restoring restores nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -114,6 +115,7 @@ namespace UnityEngine.Purchasing
 			StandInBilling.paying = false;
 			product.transactionID = Guid.NewGuid().ToString();
 			product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\"}";
+			File.WriteAllText(UnityPurchasing.ReceiptFile(product.definition.id), product.receipt);
 			listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
 		}
 
@@ -126,10 +128,20 @@ namespace UnityEngine.Purchasing
 		/// <summary>Keeps its store data under persistentDataPath/Unity/UnityPurchasing, as the real one does.</summary>
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Unity", "UnityPurchasing"));
 			StoreController controller = new StoreController { listener = listener };
-			foreach (ProductDefinition d in builder.products) controller.products.all.Add(new Product { definition = d });
+			foreach (ProductDefinition d in builder.products)
+			{
+				string file = ReceiptFile(d.id);
+				controller.products.all.Add(new Product { definition = d, receipt = File.Exists(file) ? File.ReadAllText(file) : null });
+			}
 			listener.OnInitialized(controller, controller);
+		}
+
+		internal static string ReceiptFile(string productId)
+		{
+			string folder = Path.Combine(Application.persistentDataPath, "Unity", "UnityPurchasing");
+			Directory.CreateDirectory(folder);
+			return Path.Combine(folder, productId + ".receipt");
 		}
 	}
 
