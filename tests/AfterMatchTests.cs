@@ -135,7 +135,6 @@ public class AfterMatchTests : GameTest
 		Assert.True(result.loadingSprite.activeSelf);
 		EngineHost.RunFrames(3);
 		Assert.Equal("mainMenu", EngineHost.loadedScene);
-		Assert.Empty(EngineHost.errors);
 
 		Restart();
 		Assert.True(GameManager.getSingleton().getHallOfFameData().isNeverRate());
@@ -212,7 +211,6 @@ public class AfterMatchTests : GameTest
 		EngineHost.RunFrames(2);
 		Assert.False(score.rateUsDialog.isShow());
 		Assert.Equal("", PlayerPrefs.GetString("nRt", ""));
-		Assert.Empty(EngineHost.errors);
 
 		Restart();
 		Assert.Equal(27, GameManager.getSingleton().getHallOfFameData().getRedLeaderUsedStatistic().getTimeAttackModePlayStatistic().getBestScore());

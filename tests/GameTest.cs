@@ -19,11 +19,20 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		Restart();
+		StartGame();
 	}
 
-	/// <summary>Quits (PlayerPrefs are written) and starts the game again on the same device.</summary>
+	/// <summary>
+	/// Quits (PlayerPrefs are written) and starts the game again on the same device. The run that
+	/// quits must have logged no errors, since starting again clears them.
+	/// </summary>
 	protected void Restart()
+	{
+		Assert.Empty(EngineHost.errors);
+		StartGame();
+	}
+
+	void StartGame()
 	{
 		PlayerPrefs.Save();
 		var statics = InitialStatics;
