@@ -192,7 +192,7 @@ public class AiProcess{
                     shouldAttack = true;
                 }
             }
-            else if (score >= enemyMob.getMobMemberCount())
+            else if (score >= enemyMob.getMobMemberCount() && !isFirstTurn)
             {
                 useAbilityOnOneChess();
             }
@@ -568,7 +568,7 @@ public class AiProcess{
                         // The z of ±1 in the reference vector decides which side of the pair the
                         // cross product points to. The second pass below uses -1 for the opposite
                         // circle.
-                        Vector3 refVector1 = new Vector3(enemyMob1.transform.position.x, enemyMob1.transform.position.y, 1);
+                        Vector3 refVector1 = new Vector3(0, 0, 1);
 
                         float squareSiz1 = distance / 2 / circleRadius;
 
@@ -609,7 +609,7 @@ public class AiProcess{
 
                         point1 = enemyMob2.transform.position - enemyMob1.transform.position;
 
-                        refVector1 = new Vector3(enemyMob1.transform.position.x, enemyMob1.transform.position.y, -1);
+                        refVector1 = new Vector3(0, 0, -1);
 
                         squareSiz1 = distance / 2 / circleRadius;
                         cosValue1 = Mathf.Sin(Mathf.Acos(distance / 2 / circleRadius));
@@ -985,7 +985,7 @@ public class AiProcess{
             int countPoint = (int)(distance / pointDistance);
             for (int c = 0; c < countPoint; c++)
             {
-                Vector3 currentPoint = Vector3.Lerp(lastPoint, Q, ((c + 1) * pointDistance - lastHasIncrese));
+                Vector3 currentPoint = Vector3.Lerp(lastPoint, Q, ((c + 1) * pointDistance - lastHasIncrese) / (distance - lastHasIncrese));
                 curveList.Add(currentPoint);
                 totalDistance += (currentPoint - lastLinePoint).magnitude;
                 lastLinePoint = currentPoint;

@@ -63,9 +63,10 @@ public class GameManager {
         setGameState((GAMESTATE)((int)gameState+1) );
 	}
 	public void clearGameState(){
-		// Written at once, without waiting for doChangeGameState; a pending request will still
-		// replace it.
+		// Written at once, without waiting for doChangeGameState. The queued phase is cleared too,
+		// so the next doChangeGameState does not bring the old phase back.
 		gameState = GAMESTATE.NONE;
+		toBeChangedGameState = GAMESTATE.NONE;
 	}
     public void setGameState(GAMESTATE state){
         // Only queues the change; getGameState keeps the old phase until GameStateChanger's

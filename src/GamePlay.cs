@@ -416,6 +416,8 @@ public class GamePlay : MonoBehaviour
                         // The route always starts at the shooter's position. Drawn points are
                         // appended after it.
                         bulletRoute.Add(currentAttackerMob.transform.localPosition);
+                        // The first finger sample is spaced from the shooter, not from an old drag.
+                        lastCapturePos = currentAttackerMob.transform.localPosition;
                         GameManager.getSingleton().capturePlayerDragAttackTime(maxDragTime);
                     }
 
@@ -1441,7 +1443,7 @@ public class GamePlay : MonoBehaviour
                 spotLightSprite.transform.rotation = new Quaternion(0.0f,0.0f,1.0f,0);
                 
                 spotLightSprite2.transform.position = downPointSpotLight;
-                spotLightSprite2.transform.rotation = new Quaternion(0.0f,0.0f,0f,0);
+                spotLightSprite2.transform.rotation = new Quaternion(0.0f,0.0f,0f,1);
                 
                 spotLightSprite.SetActive(true);
                 spotLightSprite2.SetActive(true);                
@@ -1459,7 +1461,7 @@ public class GamePlay : MonoBehaviour
                     else if (currentAttackFaction == MobFaction.PROTESTER)
                     {
                         spotLightSprite.transform.position = downPointSpotLight;
-                        spotLightSprite.transform.rotation = new Quaternion(0.0f,0.0f,0f,0);
+                        spotLightSprite.transform.rotation = new Quaternion(0.0f,0.0f,0f,1);
                     }
 
                 }
@@ -1468,7 +1470,7 @@ public class GamePlay : MonoBehaviour
                     if (currentAttackFaction == MobFaction.GOVERNMENT)
                     {
                         spotLightSprite.transform.position = downPointSpotLight;
-                        spotLightSprite.transform.rotation = new Quaternion(0.0f,0.0f,0f,0);
+                        spotLightSprite.transform.rotation = new Quaternion(0.0f,0.0f,0f,1);
                     }
                     else if (currentAttackFaction == MobFaction.PROTESTER)
                     {

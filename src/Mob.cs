@@ -327,11 +327,13 @@ public class Mob
     /// </summary>
     public void clearDieMobOnEndTurn()
     {
-        foreach (GameObject mobObject in mobMemberList)
+        // A copy is walked, as the destroyed members leave the list.
+        foreach (GameObject mobObject in new List<GameObject>(mobMemberList))
         {
             Renderer renderer = mobObject.GetComponentInChildren<Renderer>();
             if(renderer.sortingOrder == -1)
             {
+                mobMemberList.Remove(mobObject);
                 UnityEngine.Object.Destroy(mobObject);
             }
         }

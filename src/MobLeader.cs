@@ -397,8 +397,8 @@ public class MobLeader : MonoBehaviour {
 			}
         }
 
-        // Death needs hp to be exactly zero. If Bullet.hitPoint takes hp below zero, the death
-        // animation does not play.
+        // The death animation plays on the hit that takes hp to exactly zero. A later hit in the
+        // same turn takes hp below zero and plays the hit animation, whose end the turn counts.
         if (hp == 0)
         {
             animator.SetBool("die", true);
@@ -487,7 +487,7 @@ public class MobLeader : MonoBehaviour {
 
     public bool isDead()
     {
-        if (hp == 0)
+        if (hp <= 0)
         {
             return true;
         }

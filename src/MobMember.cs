@@ -403,6 +403,9 @@ public class MobMember : MonoBehaviour
 	void die(Vector3 contactPoint)
 	{
 		lastContactPoint = contactPoint;
+		// A death in the replay is its replayed death, so no delayed one is left to follow.
+		if(GameManager.getSingleton().getGameState() == GAMESTATE.PLAY_REPLAY)
+			lastTimeHit = 0f;
 		
 		VibrationManager.getSingleton().vibrate(0.5f);
 			

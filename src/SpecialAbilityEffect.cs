@@ -43,7 +43,7 @@ public class SpecialAbilityEffect : MonoBehaviour {
             {
                 setEnableMoveEffect(false);
                 // A replay cannot start over an animation still playing, so it is queued and
-                // started on a later frame.
+                // started once that animation has stopped.
                 if (isPlayingAnimate) {
                     nextReplayType = GamePlay.getCurrentReplayType();
                 }
@@ -51,7 +51,7 @@ public class SpecialAbilityEffect : MonoBehaviour {
                     playReplay(GamePlay.getCurrentReplayType());
                 }
             }
-            else if (nextReplayType != default(REPLAYTYPE))
+            else if (nextReplayType != default(REPLAYTYPE) && !isPlayingAnimate)
             {
                 playReplay(nextReplayType);
                 nextReplayType = REPLAYTYPE.NONE;

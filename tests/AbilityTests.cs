@@ -68,6 +68,47 @@ public class AbilityTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	/// <summary>Player one shoots aside each turn until the computer has played a card, for at most six turns.</summary>
+	static bool PlayUntilTheComputersCard(MatchScene scene)
+	{
+		bool cutscene = false;
+		for (int turn = 0; turn < 6 && !cutscene; turn++)
+		{
+			Assert.True(RunUntil(() =>
+			{
+				cutscene |= State() == GAMESTATE.PLAY_CUTSCENE && GamePlay.getCurrentMobFactionTurn() == MobFaction.PROTESTER;
+				return State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK && GamePlay.getCurrentMobFactionTurn() == MobFaction.GOVERNMENT;
+			}));
+			if (!cutscene) scene.ShootAside();
+		}
+		return cutscene;
+	}
+
+	[Fact]
+	public void TheComputersBombIsAimedOnTheBoardPlaneAtAClusterAwayFromTheCentre()
+	{
+		GameSetting setting = GameManager.getSingleton().getGameSetting();
+		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
+		setting.setPlayerTwoMobFaction(MobFaction.PROTESTER);
+		PresetSettings.loadVersusComputer(setting);
+		setting.setNumberOfMobMember(5);
+		setting.setComputerUseSpecialAbilityProbability(100);
+		setting.setComputerAccuracy(0);
+		MatchScene scene = new MatchScene();
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
+		EngineHost.RunFrame();
+		Vector3[] pawns = { new Vector3(0.9f, -0.4f, 0f), new Vector3(0.5f, -1.4f, 0f), new Vector3(-0.23f, -0.84f, 0f), new Vector3(-0.56f, -0.87f, 0f), new Vector3(-0.62f, -1.16f, 0f) };
+		foreach (Vector3 pawn in pawns) scene.Tap(pawn);
+		Assert.True(RunUntil(() => State() == GAMESTATE.FIND_FIRST_TOUCH));
+		GameObject[] inCluster = GamePlay.getMob(MobFaction.GOVERNMENT).getMobMemberList().Skip(2).ToArray();
+
+		Assert.True(PlayUntilTheComputersCard(scene));
+		Assert.Equal(ABILITYTYPE.BOMB, scene.suthep.getCurrentAbilityType());
+		Assert.Equal(0f, scene.suthep.getAbilityEffectPoint().z);
+		Assert.True(inCluster.Count(pawn => pawn == null) >= 2);
+		Assert.Empty(EngineHost.errors);
+	}
+
 	[Fact]
 	public void TheComputerPlaysACardAfterItsFirstTurn()
 	{
@@ -82,18 +123,7 @@ public class AbilityTests : GameTest
 		scene.ui.OnClickDownSideAutoSpawnButton();
 		Assert.True(RunUntil(() => State() == GAMESTATE.FIND_FIRST_TOUCH));
 
-		bool cutscene = false;
-		for (int turn = 0; turn < 6 && !cutscene; turn++)
-		{
-			Assert.True(RunUntil(() =>
-			{
-				cutscene |= State() == GAMESTATE.PLAY_CUTSCENE && GamePlay.getCurrentMobFactionTurn() == MobFaction.PROTESTER;
-				return State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK && GamePlay.getCurrentMobFactionTurn() == MobFaction.GOVERNMENT;
-			}));
-			if (!cutscene) scene.ShootAside();
-		}
-
-		Assert.True(cutscene);
+		Assert.True(PlayUntilTheComputersCard(scene));
 		Assert.NotEqual(ABILITYTYPE.NONE, scene.suthep.getCurrentAbilityType());
 		Assert.True(scene.suthep.isAlreadyUseAllBomb());
 		Assert.Empty(EngineHost.errors);

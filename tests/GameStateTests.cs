@@ -30,5 +30,9 @@ public class GameStateTests : GameTest
 		Assert.Equal(GAMESTATE.FIND_FIRST_ACTIVE_MOB_INSTRUCTION, manager.getGameState());
 		EngineHost.RunFrame();
 		Assert.Equal(GAMESTATE.FIND_FIRST_ACTIVE_MOB_INSTRUCTION, probe.seen[2]);
+
+		manager.clearGameState();
+		EngineHost.RunFrame();
+		Assert.Equal(GAMESTATE.NONE, manager.getGameState());
 	}
 }

@@ -156,7 +156,7 @@ public class MatchScene
 	}
 
 	/// <summary>A versus match between two players, the first pawns placed by hand, government to play first.</summary>
-	public static MatchScene Versus(Vector3[] governmentPawns, Vector3[] protesterPawns)
+	public static MatchScene Versus(Vector3[] governmentPawns, Vector3[] protesterPawns, int pawns = 5)
 	{
 		GameSetting setting = GameManager.getSingleton().getGameSetting();
 		setting.setPlayerOneMobFaction(MobFaction.GOVERNMENT);
@@ -164,7 +164,7 @@ public class MatchScene
 		PresetSettings.loadVersusComputer(setting);
 		setting.setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_VERSUS);
 		setting.setPlayerTwoIsComputer(false);
-		setting.setNumberOfMobMember(5);
+		setting.setNumberOfMobMember(pawns);
 		MatchScene scene = new MatchScene();
 		Xunit.Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
 		EngineHost.RunFrame();
@@ -201,11 +201,11 @@ public class MatchScene
 	}
 
 	/// <summary>
-	/// A player's shot: press on the pawn, drag through the target, and release. The drag is bent
-	/// against the wind, as a player who reads the compass would: each point of the route drifts
-	/// by half the force times the square of its time, so each is placed that far upwind.
+	/// A player's shot: press on the pawn, drag through the targets in turn, and release. The drag
+	/// is bent against the wind, as a player who reads the compass would: each point of the route
+	/// drifts by half the force times the square of its time, so each is placed that far upwind.
 	/// </summary>
-	public void Shoot(GameObject pawn, Vector3 target)
+	public void Shoot(GameObject pawn, params Vector3[] targets)
 	{
 		EngineHost.RunFor(0.5f);
 		Vector3 start = pawn.transform.position;
@@ -213,22 +213,39 @@ public class MatchScene
 		pawn.SendMessage("OnMouseDown");
 		EngineHost.RunFrame();
 		EngineHost.RunFrame();
-		target += (target - start).normalized * 0.1f;
-		int steps = 6;
+		List<Vector3> path = new List<Vector3> { start };
+		path.AddRange(targets);
+		int last = path.Count - 1;
+		path[last] += (path[last] - path[last - 1]).normalized * 0.1f;
+		float length = 0f;
+		for (int i = 1; i <= last; i++) length += Vector3.Distance(path[i - 1], path[i]);
+		int steps = 3 + 3 * targets.Length;
 		Wind wind = GamePlay.getWind();
 		Vector3 upwind = -new Vector3(wind.getDirection().x, wind.getDirection().y, 0f) * (0.5f * wind.getForce());
-		float points = 1f + Vector3.Distance(start, target) / 0.1f;
+		float points = 1f + length / 0.1f;
 		float routeTime = (steps + 2) / 60f * (points - 1f) / points;
-		Vector3 aim = target;
+		Vector3 aim = path[last];
 		for (int i = 1; i <= steps; i++)
 		{
 			float f = i / (float)steps;
-			aim = Vector3.Lerp(start, target, f) + upwind * (f * routeTime) * (f * routeTime);
+			aim = Along(path, f * length) + upwind * (f * routeTime) * (f * routeTime);
 			EngineHost.MouseMove(Screen(aim));
 			EngineHost.RunFrame();
 		}
 		EngineHost.MouseUp(Screen(aim));
 		EngineHost.RunFrame();
+	}
+
+	/// <summary>The point at a distance along a path of straight legs.</summary>
+	static Vector3 Along(List<Vector3> path, float distance)
+	{
+		for (int i = 1; i < path.Count; i++)
+		{
+			float leg = Vector3.Distance(path[i - 1], path[i]);
+			if (distance <= leg || i == path.Count - 1) return Vector3.Lerp(path[i - 1], path[i], distance / leg);
+			distance -= leg;
+		}
+		return path[0];
 	}
 
 }

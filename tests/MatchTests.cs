@@ -139,6 +139,40 @@ public class MatchTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	[Fact]
+	public void AFastFirstDragIsSpacedEvenlyFromTheShooter()
+	{
+		MatchScene scene = MatchScene.Versus(new[] { new Vector3(0.5f, -0.8f, 0f) }, new Vector3[0]);
+		GameObject pawn = PawnAt(MobFaction.GOVERNMENT, new Vector3(0.5f, -0.8f, 0f));
+		EngineHost.RunFor(0.5f);
+		EngineHost.MouseDown(scene.Screen(pawn.transform.position));
+		pawn.SendMessage("OnMouseDown");
+		EngineHost.RunFrame();
+		EngineHost.MouseMove(scene.Screen(pawn.transform.position + new Vector3(0f, 0.45f, 0f)));
+		EngineHost.RunFrame();
+
+		Assert.Equal(GAMESTATE.PLAYER_DRAG_MOUSE_ATTACK, State());
+		var route = GamePlay.getBulletRoute();
+		Assert.Equal(5, route.Count);
+		for (int i = 1; i < route.Count; i++) Assert.InRange(Vector3.Distance(route[i - 1], route[i]), 0.099f, 0.101f);
+	}
+
+	[Fact]
+	public void ALeaderWithOneHitPointHitTwiceInAShotFalls()
+	{
+		MatchScene scene = MatchScene.Versus(new[] { new Vector3(0f, -0.8f, 0f) }, new Vector3[0], 4);
+		Assert.Equal(1, scene.suthep.getHP());
+		Vector3 leader = scene.suthep.transform.position;
+		scene.Shoot(PawnAt(MobFaction.GOVERNMENT, new Vector3(0f, -0.8f, 0f)), leader, leader + new Vector3(0.6f, 0f, 0f), leader);
+		Assert.True(RunUntil(() => State() == GAMESTATE.PLAY_REPLAY));
+		scene.gamePlay.skipReplayButton();
+		Assert.True(RunUntil(() => State() == GAMESTATE.ENDGAME));
+
+		Assert.True(scene.suthep.getHP() < 0);
+		Assert.Equal(MobFaction.GOVERNMENT, GameManager.getSingleton().getGameResult().getWinnerStatistic().getMobFaction());
+		Assert.Empty(EngineHost.errors);
+	}
+
 	[Theory]
 	[InlineData(GameTimeMode.NIGHT)]
 	[InlineData(GameTimeMode.NOON)]
