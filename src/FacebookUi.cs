@@ -169,7 +169,9 @@ public class FacebookUi : MonoBehaviour
 		
 		int width = Screen.width;
 		int height = Screen.height;
-		// RGB24 has no alpha, so the blended logo pixels are stored opaque.
+		// RGB24 has no alpha, so the blended logo pixels are stored opaque. A screenshot taken
+		// before is released first.
+		Object.Destroy(screenshotTexture);
 		screenshotTexture = new Texture2D(width, height, TextureFormat.RGB24, false);    
 
 		// Read screen contents into the texture

@@ -149,7 +149,7 @@ public class HallOfFameDetailEventListener : MonoBehaviour
         {
             characterStatistic = hallOfFameData.getYellowLeaderUsedStatistic();
         }
-        // When neither campaign mode is won, both frames keep their state from the previous visit.
+        // When neither campaign mode is won, neither frame is shown.
         if (characterStatistic.isWinCampaignPlusMode())
         {
             hallOfFameDetailPanel.transform.Find("campaignFrameSprite").gameObject.SetActive(false);
@@ -158,6 +158,11 @@ public class HallOfFameDetailEventListener : MonoBehaviour
         else if (characterStatistic.isWinCampaignMode())
         {
             hallOfFameDetailPanel.transform.Find("campaignFrameSprite").gameObject.SetActive(true);
+            hallOfFameDetailPanel.transform.Find("campaignPlusFrameSprite").gameObject.SetActive(false);
+        }
+        else
+        {
+            hallOfFameDetailPanel.transform.Find("campaignFrameSprite").gameObject.SetActive(false);
             hallOfFameDetailPanel.transform.Find("campaignPlusFrameSprite").gameObject.SetActive(false);
         }
         // Both trophy rows are refreshed regardless of which mode's statistics are shown.

@@ -52,6 +52,8 @@ public class HallOfFameEventListener : MonoBehaviour
         panel.alpha = 0.0f;
 
         HallOfFameData hallOfFameData = GameManager.getSingleton().getHallOfFameData();
+        // The trophies are drawn from the saved statistics, as the frames are on fade-in.
+        hallOfFameData.loadData();
         // Each leader gets both the survival and the time attack trophy row.
         enableTrophyIcon(hallOfFameData.getRedLeaderUsedStatistic(), redLeaderButton, true);
         enableTrophyIcon(hallOfFameData.getRedLeaderUsedStatistic(), redLeaderButton, false);
@@ -119,8 +121,7 @@ public class HallOfFameEventListener : MonoBehaviour
         tween.SetOnFinished(onFinishedFadeIn);
 
         HallOfFameData hallOfFameData = GameManager.getSingleton().getHallOfFameData();
-        // Data is reloaded on fade-in, after OnEnable already drew the trophies from the data as
-        // it was then.
+        // Data is reloaded on fade-in too; OnEnable drew the trophies from the same saved data.
         hallOfFameData.loadData();
         // The inactive-aware search is needed because the disable button is often inactive.
         GameObject redLeaderDisableButton = GameUtility.findInactiveGameObjectInChildren(hallOfFamePanel, "redLeaderDisableButton");

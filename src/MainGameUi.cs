@@ -201,6 +201,7 @@ public class MainGameUi : MonoBehaviour {
 	public GameObject timeAttackPanel;
 
 	private bool isFirstTurnInGame = true;
+	private bool isFirstStrikeTagFlipped = false;
 	private bool adClosed = true;
 	private string nextScene = string.Empty;
 
@@ -1907,11 +1908,11 @@ public class MainGameUi : MonoBehaviour {
 
 	public void setEnableFirstStrikeTag(bool enable) {
 		if (enable) {
-			if(GamePlay.getCurrentMobFactionTurn() == GameManager.getSingleton().getGameSetting().getPlayerTwoMobFaction()) {
-				// For player two the tag is mirrored across y=0 and rotated. Each call flips it
-				// again, so it relies on being enabled once per game.
+			if(GamePlay.getCurrentMobFactionTurn() == GameManager.getSingleton().getGameSetting().getPlayerTwoMobFaction() && !isFirstStrikeTagFlipped) {
+				// For player two the tag is mirrored across y=0 and rotated, once per game.
 				firstStrikeAlert.transform.position = new Vector3(firstStrikeAlert.transform.position.x,firstStrikeAlert.transform.position.y * -1f,0f);
 				firstStrikeAlert.transform.Rotate(0f,0f,180f);
+				isFirstStrikeTagFlipped = true;
 			}
 			NGUITools.SetActive(firstStrikeAlert,true);
 		}else {

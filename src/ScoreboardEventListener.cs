@@ -60,7 +60,10 @@ public class ScoreboardEventListener: MonoBehaviour {
 	
 	void OnEnable() {
 		// Lists are recreated before any score request so Update never iterates null lists, and
-		// data left over from a previous visit is dropped.
+		// data left over from a previous visit is dropped. Rows built while the panel was hidden
+		// are destroyed with it.
+		if (friendsDetailsList != null)
+			destroyFriendsDetailsObject();
 		friendsDetailsList = new List<GameObject>();
 		friendsData = new List<FacebookFriendData>();
 

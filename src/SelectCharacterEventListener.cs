@@ -43,6 +43,9 @@ public class SelectCharacterEventListener: MonoBehaviour {
 	
 	void OnEnable() {
 		enableFlag = 1;
+		// Each visit waits for its own confirmations.
+		playerOneConfirm = false;
+		playerTwoConfirm = false;
 		UIPanel uiPanel = selectCharacterPanel.GetComponent<UIPanel>();
 		uiPanel.alpha = 0f;
 	}

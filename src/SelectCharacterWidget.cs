@@ -21,7 +21,7 @@ public class SelectCharacterWidget: MonoBehaviour {
 	
 	/// <summary>
 	/// Each time the widget is enabled it resets to no selection, a disabled select button, no
-	/// stamps and both leaders showing their off state.
+	/// stamps and both leaders showing their off state, their buttons enabled again.
 	/// </summary>
 	void OnEnable() {
 		currentlySelectedChar = MobFaction.NONE;
@@ -29,6 +29,10 @@ public class SelectCharacterWidget: MonoBehaviour {
 		confirmSelected = false;
 		
 		transform.Find("selectButton").gameObject.GetComponent<UIButton>().isEnabled = false;
+		transform.Find("redLeader/redLeaderOff").gameObject.GetComponent<UIButton>().isEnabled = true;
+		transform.Find("redLeader/redLeaderOn").gameObject.GetComponent<UIButton>().isEnabled = true;
+		transform.Find("yellowLeader/yellowLeaderOff").gameObject.GetComponent<UIButton>().isEnabled = true;
+		transform.Find("yellowLeader/yellowLeaderOn").gameObject.GetComponent<UIButton>().isEnabled = true;
 		transform.Find("redLeader/redLeaderOn/selectedIconTH").gameObject.SetActive(false);
 		transform.Find("yellowLeader/yellowLeaderOn/selectedIconTH").gameObject.SetActive(false);
 		transform.Find("redLeader/redLeaderOff/selectedIconTH").gameObject.SetActive(false);

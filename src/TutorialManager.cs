@@ -105,7 +105,9 @@ public class TutorialManager : MonoBehaviour {
 		case GAMESTATE.PLAY_TROW_BULLET_ANIMATE:
 			// The attack dialog closes once the throw animation starts. Its state stays the same,
 			// so the next attack turn moves on to the wind step.
-			if (tutorialState == TutorialState.TUTORIAL_STATE_SHOW_ATTACK_ANIMATION) {
+			if (tutorialShowState == TutorialShowState.TUTORIAL_SHOW_STATE_NONE && tutorialState == TutorialState.TUTORIAL_STATE_SHOW_ATTACK_ANIMATION) {
+				// Marked so the dismissal runs once, not on every frame of the throw.
+				tutorialShowState = TutorialShowState.TUTORIAL_SHOW_STATE_SHOWED;
 				dismissTutorialDialog ();
 			}
 			break;

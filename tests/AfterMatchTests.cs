@@ -313,6 +313,23 @@ public class AfterMatchTests : GameTest
 		Assert.Equal("TimeAttack", details.briefDetailButton.transform.Find("gameModeLabel").GetComponent<UILabel>().text);
 		Assert.Equal("0", details.briefDetailButton.transform.Find("bestScoreValue").GetComponent<UILabel>().text);
 		Assert.True(details.timeAttackModeButton.activeSelf);
+
+		details.setHallOfFameMobLeader(list.yellowLeaderButton);
+		detail.SetActive(false);
+		detail.SetActive(true);
+		EngineHost.RunFrames(3);
+		Assert.False(Shown(detail, "campaignFrameSprite"));
+		Assert.False(Shown(detail, "campaignPlusFrameSprite"));
+
+		EditSaveDataScript editor = Make("editSaveData").AddComponent<EditSaveDataScript>();
+		EngineHost.RunFrame();
+		editor.onUnlockYellowClicked();
+		hall.SetActive(false);
+		hall.SetActive(true);
+		EngineHost.RunFrames(3);
+		Assert.True(list.yellowLeaderButton.activeSelf);
+		Assert.True(Shown(list.yellowLeaderButton, "iconBgSprite/iconTimeGoldSprite"));
+		Assert.False(Shown(list.yellowLeaderButton, "iconBgSprite/iconTimeEmptySprite"));
 		Assert.Empty(EngineHost.errors);
 	}
 }

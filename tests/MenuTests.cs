@@ -226,6 +226,40 @@ public class MenuTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	[Fact]
+	public void TwoPlayersWhoGoBackChooseAgainFromEnabledLeaders()
+	{
+		MenuScene.Managers();
+		SelectCharacterEventListener select = SelectCharacter(UnlockedDescDialog());
+		GameSetting setting = GameManager.getSingleton().getGameSetting();
+		setting.setGamePlayMode(GamePlayMode.GAME_PLAY_MODE_VERSUS);
+		setting.setPlayerTwoIsComputer(false);
+		EngineHost.RunFor(1f);
+		SelectCharacterWidget one = select.transform.parent.Find("twoPlayerWidget/p1SelectCharacterWidget").GetComponent<SelectCharacterWidget>();
+		SelectCharacterWidget two = select.transform.parent.Find("twoPlayerWidget/p2SelectCharacterWidget").GetComponent<SelectCharacterWidget>();
+		string[] leaders = { "redLeader/redLeaderOn", "redLeader/redLeaderOff", "yellowLeader/yellowLeaderOn", "yellowLeader/yellowLeaderOff" };
+		one.onRedLeaderOffClicked();
+		one.onSelectButtonClicked();
+		Assert.All(leaders, leader => Assert.False(two.transform.Find(leader).GetComponent<UIButton>().isEnabled));
+
+		select.onLeaveThisMenu(select.gameSettingMenuPanel);
+		EngineHost.RunFor(1f);
+		Assert.True(select.gameSettingMenuPanel.activeSelf);
+		select.selectCharacterPanel.SetActive(true);
+		EngineHost.RunFor(1f);
+		foreach (SelectCharacterWidget widget in new[] { one, two })
+			Assert.All(leaders, leader => Assert.True(widget.transform.Find(leader).GetComponent<UIButton>().isEnabled));
+
+		two.onRedLeaderOffClicked();
+		two.onSelectButtonClicked();
+		one.onYellowLeaderOffClicked();
+		one.onSelectButtonClicked();
+		Assert.Equal(MobFaction.PROTESTER, setting.getPlayerOneMobFaction());
+		Assert.Equal(MobFaction.GOVERNMENT, setting.getPlayerTwoMobFaction());
+		Assert.Equal("loading", EngineHost.loadedScene);
+		Assert.Empty(EngineHost.errors);
+	}
+
 	/// <summary>One player's loading widget, as the loading scene holds it.</summary>
 	static GameObject LoadingWidget(string name, GameObject parent)
 	{
