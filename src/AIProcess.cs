@@ -454,7 +454,7 @@ public class AiProcess{
                                         Vector3 directFirstToLeftUnit = directFirstToLeft;
                                         directFirstToLeftUnit.Normalize();
 
-                                        float result2Old = UnityEngine.Mathf.Abs(Vector3.Dot(directFirstToSecondUnit, directFirstToLeftUnit));
+                                        float result2Old = Mathf.Abs(Vector3.Dot(directFirstToSecondUnit, directFirstToLeftUnit));
                                         // Each other enemy adds the size of its alignment with the
                                         // first→second line, divided by its squared distance.
                                         // Near, aligned pieces therefore count most.

@@ -195,7 +195,7 @@ public class FacebookUi : MonoBehaviour
 			// On non-high-definition screens, the logo is scaled by screen height relative to
 			// GraphicUtility.defaultSdHeight. For example, height 480 against a default of 320
 			// gives a ratio of 1.5.
-			ratio = (float)(Screen.height)/(float)(GraphicUtility.defaultSdHeight);
+			ratio = (float)Screen.height / GraphicUtility.defaultSdHeight;
 		}
 		
 		int gameLogoHeight = (int)(blendImage.height * ratio);

@@ -909,7 +909,7 @@ public class GamePlay : MonoBehaviour
 
         // Drag time is spread evenly over the route. For example, 0.3 s over 30 points gives 0.01
         // s per point, so point k is treated as reached at about k * 0.01 s.
-        float delyPerPoint = dragTime / (float)bulletRoute.Count;
+        float delyPerPoint = dragTime / bulletRoute.Count;
         float delayAccumulate = delyPerPoint;
 
         // The list starts with a 0, so it holds one more entry than the route. The route loop

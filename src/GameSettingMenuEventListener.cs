@@ -70,7 +70,7 @@ public class GameSettingMenuEventListener : MonoBehaviour
         }
         else
         {
-            UnityEngine.Debug.LogError("pawnCountCenter == null");
+            Debug.LogError("pawnCountCenter == null");
         }
 	}
 

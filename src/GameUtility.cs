@@ -50,7 +50,7 @@ public static class GameUtility  {
 		if (positiveRange == 0) {
 			return max;
 		}
-		int randomExclusiveRange = (System.Int32) (UnityEngine.Random.value * positiveRange) % positiveRange;
+		int randomExclusiveRange = (int) (UnityEngine.Random.value * positiveRange) % positiveRange;
 		return (min + randomExclusiveRange);
 	}
 
@@ -62,7 +62,7 @@ public static class GameUtility  {
 	/// </summary>
 	public static int randomInclusiveMinMax (int min, int max) {
 		int positiveRange = max - min + 1;
-		int randomInclusiveRange = (System.Int32) (UnityEngine.Random.value * positiveRange) % positiveRange;
+		int randomInclusiveRange = (int) (UnityEngine.Random.value * positiveRange) % positiveRange;
 		return (min + randomInclusiveRange);
 	}
 

@@ -1460,7 +1460,7 @@ public class MainGameUi : MonoBehaviour {
 	/// initialDefaultPositionUI under the object named "scoutPanel".
 	/// </summary>
 	public static void createScoutPoint(Vector3 position) {
-		GameObject point = (GameObject) Instantiate(scoutPoint);
+		GameObject point = Instantiate(scoutPoint);
 		point.transform.parent = GameObject.Find("scoutPanel").transform;
 		point.transform.localScale = scoutPoint.transform.localScale;
 		point.transform.position = position;
@@ -1754,7 +1754,7 @@ public class MainGameUi : MonoBehaviour {
 			if (GameManager.getSingleton().getGameSetting().getGamePlayMode() == GamePlayMode.GAME_PLAY_MODE_VERSUS && !GameManager.getSingleton().getGameSetting().isPlayerTwoComputer()) {
 				// In human versus, a rotated copy of the cutscene is cloned for the top player at
 				// y 0.9 and destroyed again on disable.
-				specialAbilityCutscenePanelVersus = (GameObject) Instantiate(specialAbilityCutscenePanel);
+				specialAbilityCutscenePanelVersus = Instantiate(specialAbilityCutscenePanel);
 				specialAbilityCutscenePanelVersus.transform.parent = defaultPanel.transform;
 				specialAbilityCutscenePanelVersus.transform.localScale = new Vector3(1f,1f,1f);
 				specialAbilityCutscenePanelVersus.transform.Rotate(0f,0f,180f);
@@ -2286,9 +2286,9 @@ public class MainGameUi : MonoBehaviour {
 			// delay in the range [0, maxFogAnimateTime).
 			int fogStyle = GameUtility.getRandomIntValue(1,0);
 			if (fogStyle == 1) {
-				fog = (GameObject)Instantiate(fog1);
+				fog = Instantiate(fog1);
 			}else {
-				fog = (GameObject)Instantiate(fog2);
+				fog = Instantiate(fog2);
 			}
 			fog.name = "fog" + i;
 			fog.transform.parent = fogPanel.transform;

@@ -248,7 +248,7 @@ public class Mob
                 unit.transform.Rotate(0f, 0f, 180f);
             }
             unit.transform.localScale = unit.transform.localScale;
-            MobMember mobMember = unit.GetComponent<MobMember>() as MobMember;
+            MobMember mobMember = unit.GetComponent<MobMember>();
             mobMember.faction = faction;
             allMobMemberCount++;
 			if (mobDieCount > 0)
@@ -268,7 +268,7 @@ public class Mob
             unit2.transform.Rotate(0f, 0f, 180f);
         }
         unit2.transform.localScale = unit2.transform.localScale;
-        MobMember mobMember2 = unit2.GetComponent<MobMember>() as MobMember;
+        MobMember mobMember2 = unit2.GetComponent<MobMember>();
         mobMember2.faction = faction;
         allMobMemberCount++;
         if (mobDieCount > 0)

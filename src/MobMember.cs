@@ -597,7 +597,7 @@ public class MobMember : MonoBehaviour
 			case GamePlayMode.GAME_PLAY_MODE_TIME_ATTACK:
 				// Panels and effect templates are looked up by name and must exist in the scene.
 				parent = GameObject.Find("timeAttackModePanel").gameObject;
-				effect = (GameObject)Instantiate(GameObject.Find("onHitTimeAttackEffect").gameObject);
+				effect = Instantiate(GameObject.Find("onHitTimeAttackEffect").gameObject);
 			break;
 			
 			case GamePlayMode.GAME_PLAY_MODE_SURVIVAL:
@@ -607,7 +607,7 @@ public class MobMember : MonoBehaviour
 				if(faction != GameManager.getSingleton().getGameSetting().getPlayerOneMobFaction())
 				{
 					parent = GameObject.Find("survivalModePanel").gameObject;
-					effect = (GameObject)Instantiate(GameObject.Find("onHitSurvivalEffect").gameObject);
+					effect = Instantiate(GameObject.Find("onHitSurvivalEffect").gameObject);
 				}
 			break;
 		}
@@ -649,7 +649,7 @@ public class MobMember : MonoBehaviour
 		// Disabling the collider stops further triggers until ENDTURN re-enables it.
 		this.gameObject.GetComponent<Collider2D>().enabled = false; 
 		GameObject effect = null;
-		effect = (GameObject)Instantiate(GameObject.Find("normalHitEffect").gameObject);
+		effect = Instantiate(GameObject.Find("normalHitEffect").gameObject);
 		effect.name = this.name + "normalhitEffect";
 		effect.transform.position = this.gameObject.transform.position;
 		Destroy(effect,normalHitEffectAnimateTime);
@@ -663,7 +663,7 @@ public class MobMember : MonoBehaviour
 	void onReboundEffect()
 	{
 		GameObject effect = null;
-		effect = (GameObject)Instantiate(GameObject.Find("mobReboundEffect").gameObject);
+		effect = Instantiate(GameObject.Find("mobReboundEffect").gameObject);
 		effect.name = this.name + "mobReboundEffect";
 		effect.transform.position = this.gameObject.transform.position;
 		Destroy(effect,normalHitEffectAnimateTime);

@@ -165,7 +165,7 @@ public class PlayStatistic
 			return 0;
 		}
 		// A percentage of all shots, for example 3 combos out of 60 shots gives 5.
-		return ((float)this.getComboCount (combo) * 100) / (float)this.totalAttackCount;
+		return (float)this.getComboCount (combo) * 100 / this.totalAttackCount;
 	}
 
 	public float getHitAccuracy ()
@@ -173,7 +173,7 @@ public class PlayStatistic
 		if (this.totalAttackCount == 0) {
 			return 0;
 		}
-		return (((float)this.successAttackCount) * 100) / ((float)this.totalAttackCount);
+		return (float)this.successAttackCount * 100 / this.totalAttackCount;
 	}
 	
 	public float getKillAccuracy ()
@@ -183,7 +183,7 @@ public class PlayStatistic
 		}
 		// Counts kills per shot rather than per hit, so with multi-kill shots the result can
 		// exceed 100.
-		return (((float)(this.pawnKilled + this.leaderKilled)) * 100) / ((float)this.totalAttackCount);
+		return (float)(this.pawnKilled + this.leaderKilled) * 100 / this.totalAttackCount;
 	}
 
 	public void loadData ()

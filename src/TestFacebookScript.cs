@@ -153,7 +153,7 @@ public class TestFacebookScript : MonoBehaviour
 		for(int i = 0;i < data.Count;i++)
 		{
 			FacebookFriendData friendData = data[i];
-			GameObject go = (GameObject)GameObject.Instantiate(friendDetailPrefab);
+			GameObject go = GameObject.Instantiate(friendDetailPrefab);
 			Transform friendInfoTransform = go.transform.Find("friendName");
 			UILabel friendNameLabel = friendInfoTransform.gameObject.GetComponent<UILabel>();
 			// Rank is 1-based, e.g. "1 name: 250".
