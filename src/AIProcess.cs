@@ -917,7 +917,7 @@ public class AiProcess{
 
 
 
-            for (int i = 0 + 1; i < randomPoint; i++)
+            for (int i = 1; i < randomPoint; i++)
             {
                 Vector3 change = curveList[i] - curveList[i - 1];
                 // Crossing with ±z gives the in-plane perpendicular to the segment, and
@@ -929,7 +929,7 @@ public class AiProcess{
                 tempList[i] = curveList[i] + yOffset * direction;
             }
 
-            for (int i = 0 + 1; i < randomPoint; i++)
+            for (int i = 1; i < randomPoint; i++)
             {
                 curveList[i] = tempList[i];
             }

@@ -638,7 +638,7 @@ public class GamePlay : MonoBehaviour
 
                     // Both results of the random ability lead to the same card animation state, so
                     // the returned value only matters for its side effect.
-                    if((int)getMob(getCurrentMobFactionTurn()).addRandomSpecialAbility() == 0)
+                    if(getMob(getCurrentMobFactionTurn()).addRandomSpecialAbility() == ABILITYTYPE.NONE)
                     {
                         GameManager.getSingleton().setGameState(GAMESTATE.GOT_NEW_ABILITY_CARD_ANIMATE_SURVIVAL);
                     }
@@ -988,8 +988,8 @@ public class GamePlay : MonoBehaviour
         {
             if (getCurrentMobFactionTurn() == GameManager.getSingleton().getGameSetting().getPlayerTwoMobFaction())
             {
-                // The enum value 0 is excluded from the flip.
-                if ((int)getCurrentMobFactionTurn() != 0)
+                // NONE is excluded from the flip.
+                if (getCurrentMobFactionTurn() != MobFaction.NONE)
                 {
                     setWindLabelRotate(180);
                 }
