@@ -119,10 +119,9 @@ public class AiProcess{
     /// </summary>
     public Vector3 getpointFromAttactRoute()
     {
-        Vector3 point = new Vector3();
         if (attackRoute.Count > 0)
         {
-            point = attackRoute[0];
+            Vector3 point = attackRoute[0];
             attackRoute.RemoveAt(0);
             return point;
         }
@@ -559,8 +558,7 @@ public class AiProcess{
                     float distance = Vector3.Distance(enemyMob1.transform.position, enemyMob2.transform.position);
                     if (distance < bombDiameter)
                     {
-                        int currentHitEnemy;
-                        currentHitEnemy = 0;
+                        int currentHitEnemy = 0;
 
 
                         Vector3 point1 = enemyMob2.transform.position - enemyMob1.transform.position;
@@ -812,7 +810,7 @@ public class AiProcess{
         float totalMagnitude = moveDirection.magnitude;
         moveDirection.Normalize();
 
-        Vector3 lastPositionAddPoint = startPoint; ;
+        Vector3 lastPositionAddPoint = startPoint;
 
         for (float accu = 0; accu <= totalMagnitude; accu += pointDistance)
         {

@@ -770,7 +770,6 @@ public class GamePlay : MonoBehaviour
     void updateBulletRouteList()
     {
         Vector3 fingerPosition;
-        fingerPosition = new Vector3();
 
         if (Input.touchCount > 0)
         {

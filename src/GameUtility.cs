@@ -25,9 +25,8 @@ public static class GameUtility  {
 		double range = (double) maxValue - (double) minValue;
 		double sample = rnd.NextDouble();
 		double scaled = (sample * range) + minValue;
-		float f = (float) scaled;
 		
-		return f;
+		return (float) scaled;
 	}
 
 
@@ -37,8 +36,7 @@ public static class GameUtility  {
 	/// overflows there and Next then throws.
 	/// </summary>
 	public static int getRandomIntValue(int maxValue, int minValue) {
-		int rValue = rnd.Next(minValue, maxValue + 1);
-		return rValue;
+		return rnd.Next(minValue, maxValue + 1);
 	}
 
 	/// <summary>

@@ -1797,7 +1797,7 @@ public class MainGameUi : MonoBehaviour {
 				NGUITools.SetActive(redBonusPawn,false);
 				NGUITools.SetActive(yellowBonusPawn,false);
 				NGUITools.SetActive(fullMob,true);
-				bonusPawnText.text = Localization.Get("fullPawn");;
+				bonusPawnText.text = Localization.Get("fullPawn");
 			}
 
 			TweenAlpha[] tweens = gotBonusPawnPanel.GetComponents<TweenAlpha>();

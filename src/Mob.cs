@@ -239,8 +239,7 @@ public class Mob
     {
         if (faction == MobFaction.PROTESTER)
         {
-            GameObject unit = null;
-            unit = UnityEngine.Object.Instantiate(GameObject.Find("protesterChess").gameObject);
+            GameObject unit = UnityEngine.Object.Instantiate(GameObject.Find("protesterChess").gameObject);
             unit.name = "protestNo" + id.ToString();
             unit.transform.localPosition = positon;
             if (GameManager.getSingleton().getGameSetting().isRotateBGBoard())
@@ -259,8 +258,7 @@ public class Mob
             return unit;
         }
 
-        GameObject unit2 = null;
-        unit2 = UnityEngine.Object.Instantiate(GameObject.Find("governerChess").gameObject);
+        GameObject unit2 = UnityEngine.Object.Instantiate(GameObject.Find("governerChess").gameObject);
         unit2.name = "officerNo" + id.ToString();
         unit2.transform.localPosition = positon;
         if (!GameManager.getSingleton().getGameSetting().isRotateBGBoard())

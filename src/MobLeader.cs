@@ -702,8 +702,7 @@ public class MobLeader : MonoBehaviour {
 	private void playOnHitNormalEffect()
 	{
 
-		GameObject newEffect = null;
-		newEffect = GameObject.Instantiate(GameObject.Find("normalHitEffect").gameObject);
+		GameObject newEffect = GameObject.Instantiate(GameObject.Find("normalHitEffect").gameObject);
 		
 		newEffect.name = gameObject.name + "normalhitEffect";
 		newEffect.transform.position = gameObject.transform.position;

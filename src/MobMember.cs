@@ -648,8 +648,7 @@ public class MobMember : MonoBehaviour
 	{
 		// Disabling the collider stops further triggers until ENDTURN re-enables it.
 		this.gameObject.GetComponent<Collider2D>().enabled = false; 
-		GameObject effect = null;
-		effect = Instantiate(GameObject.Find("normalHitEffect").gameObject);
+		GameObject effect = Instantiate(GameObject.Find("normalHitEffect").gameObject);
 		effect.name = this.name + "normalhitEffect";
 		effect.transform.position = this.gameObject.transform.position;
 		Destroy(effect,normalHitEffectAnimateTime);
@@ -662,8 +661,7 @@ public class MobMember : MonoBehaviour
 	
 	void onReboundEffect()
 	{
-		GameObject effect = null;
-		effect = Instantiate(GameObject.Find("mobReboundEffect").gameObject);
+		GameObject effect = Instantiate(GameObject.Find("mobReboundEffect").gameObject);
 		effect.name = this.name + "mobReboundEffect";
 		effect.transform.position = this.gameObject.transform.position;
 		Destroy(effect,normalHitEffectAnimateTime);

@@ -209,7 +209,7 @@ public class ScoreResult : MonoBehaviour
 		// about 3.3 on the first frame and the steps shrink as the gap closes.
 		if (thisGameScore > bestScore) {
 			animatedBestScore += (thisGameScore - bestScore) * Time.deltaTime * 2;
-			bestScore = (int)animatedBestScore;;
+			bestScore = (int)animatedBestScore;
 			bestScoreLabel.text = bestScore.ToString();
 
 			// The overshoot from the float step is clamped. This makes the outer condition false

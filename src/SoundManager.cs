@@ -129,8 +129,7 @@ public class SoundManager : MonoBehaviour {
 
 		if (musicSoundSource.clip == null || musicSoundSource.clip.name != musicName) {
 			// An unknown name throws KeyNotFoundException here. Effects log a warning instead.
-			AudioClip tmpSound = stockMusicSounds[musicName];
-			musicSoundSource.clip = tmpSound;
+			musicSoundSource.clip = stockMusicSounds[musicName];
 		}
 
 		// Play is skipped while the source is already playing.
@@ -219,8 +218,7 @@ public class SoundManager : MonoBehaviour {
 			if (tempSoundSource != null) {
 				if (tempSoundSource.clip == null || tempSoundSource.clip.name != effectName) {
 					if (stockEffectSounds.ContainsKey(effectName)) {
-						AudioClip tempSound = stockEffectSounds[effectName];
-						tempSoundSource.clip = tempSound;
+						tempSoundSource.clip = stockEffectSounds[effectName];
 					} else {
 						Debug.LogWarning("SoundManager.playSoundEffect: Not found sound effect name " + effectName + ", skip this sound.");
 						return;
