@@ -73,13 +73,13 @@ public class AiProcess{
         // 20 points gives 0.1 s per point. An empty route divides by zero here.
         float time = GamePlay.getMaxDragTime()/attackRoute.Count;
         float currentTime = time;
-        List<float> time2 = new List<float>();
-        time2.Add(0);
-        // time2 gets Count+1 entries starting at 0, so point i is paired with time i*slice. The
-        // first point therefore keeps its position.
+        List<float> pointTimes = new List<float>();
+        pointTimes.Add(0);
+        // pointTimes gets Count+1 entries starting at 0, so point i is paired with time i*slice.
+        // The first point therefore keeps its position.
         foreach (Vector3 v in attackRoute)
         {
-            time2.Add(currentTime);
+            pointTimes.Add(currentTime);
             currentTime += time;
         }
 
@@ -93,11 +93,11 @@ public class AiProcess{
         {
 
             float distanceAfterBeforeF = 0;
-            if (time2[count] != 0)
+            if (pointTimes[count] != 0)
             {
                 // Displacement under constant acceleration is 0.5*F*t². With force 2 at t = 0.5 s,
                 // a point shifts by 0.25 along the wind direction.
-                distanceAfterBeforeF = 0.5f * preF * (float)Math.Pow(time2[count], 2);
+                distanceAfterBeforeF = 0.5f * preF * (float)Math.Pow(pointTimes[count], 2);
             }
 
             float newDistanceX = direction.x * distanceAfterBeforeF* windFactor; 
@@ -105,7 +105,7 @@ public class AiProcess{
 
             // z is forced to 0 on every shifted point.
             adjustList.Add(new Vector3(v.x - newDistanceX, v.y - newDistanceY, 0));
-            realWindFactor.Add(time2[count] * distanceAfterBeforeF);
+            realWindFactor.Add(pointTimes[count] * distanceAfterBeforeF);
 
             count++;
         }
@@ -135,9 +135,9 @@ public class AiProcess{
     public bool isCPUWillUseAbility()
     {
         int ability = GameManager.getSingleton().getGameSetting().getComputerUseSpecilaAbilityProbability();
-        int i = GameUtility.getRandomIntValue(100, 0);
+        int roll = GameUtility.getRandomIntValue(100, 0);
 
-        if (i <= ability)
+        if (roll <= ability)
         {
             return true;
         }
@@ -288,8 +288,8 @@ public class AiProcess{
         // The first candidate is always accepted because of the maxScore == 0 test.
         maxScore = 0; //clear max score to zero
 
-        float f1 = 10f;
-        float f2 = 1f;
+        float spreadWeight = 10f;
+        float cosineWeight = 1f;
 
         Mob myMob = GamePlay.getMob(GamePlay.getCurrentMobFactionTurn());
         Mob enemyMob = getEnemyMob();
@@ -313,22 +313,22 @@ public class AiProcess{
                             {
                                 Vector3 directTwo = GameUtility.getDirection(eMob.transform.position, eMob2.transform.position);
 
-                                float a = Mathf.Cos(Vector3.Angle(directOne, directTwo));
+                                float shooterAngleCosine = Mathf.Cos(Vector3.Angle(directOne, directTwo));
 
                                 Vector3 directThree = GameUtility.getDirection(eMob.transform.position, eMob2.transform.position);
 
-                                float aa = 0;
+                                float offLineDistanceSum = 0;
                                 foreach (GameObject eMob3 in enemyMob.getMobMemberList())
                                 {
                                     if (eMob3.name != eMob2.name && eMob3.name != eMob.name)
                                     {
                                         Vector3 directFour = GameUtility.getDirection(eMob.transform.position, eMob3.transform.position);
-                                        float aaa = Mathf.Sin(Vector3.Angle(directThree, directFour));
+                                        float offLineSine = Mathf.Sin(Vector3.Angle(directThree, directFour));
 
-                                        aa += aaa * Vector3.Distance(eMob.transform.position, eMob3.transform.position);
+                                        offLineDistanceSum += offLineSine * Vector3.Distance(eMob.transform.position, eMob3.transform.position);
                                     }
                                 }
-                                float currentScore = (1f / aa * f1 + a * f2) / Vector3.Distance(eMob.transform.position, eMob2.transform.position) / Vector3.Distance(eMob.transform.position, myGoMob.transform.position);
+                                float currentScore = (1f / offLineDistanceSum * spreadWeight + shooterAngleCosine * cosineWeight) / Vector3.Distance(eMob.transform.position, eMob2.transform.position) / Vector3.Distance(eMob.transform.position, myGoMob.transform.position);
 
                                 MobMember eTargetMob = eMob.GetComponent<MobMember>();
                                 if (eTargetMob.getDebugScore() < currentScore)
@@ -404,8 +404,8 @@ public class AiProcess{
 
         maxScore = 0; //clear max score to zero
 
-        float f1 = 1f ;
-        float f2 = 10f;
+        float crowdingWeight = 1f ;
+        float alignmentWeight = 10f;
 
         Mob myMob = GamePlay.getMob(GamePlay.getCurrentMobFactionTurn());
         Mob enemyMob = getEnemyMob();
@@ -414,7 +414,7 @@ public class AiProcess{
         // first turn. Otherwise the CPU aims straight at one piece.
         if (enemyMob.getMobMemberCount()  > 1 && !isFirstTurn)
          {
-            float maxResultThree = 0;
+            float bestAlignment = 0;
             foreach (GameObject g_firstMob in enemyMob.getLeaderAndMobMemberList())
             {
                 foreach (GameObject g_targetMob in myMob.getMobMemberList())
@@ -437,13 +437,13 @@ public class AiProcess{
                                 Vector3 directFirstToSecondUnit = directFirstToSecond;
                                 directFirstToSecondUnit.Normalize();
 
-                                // result1 is 1 when the second enemy lies exactly opposite the
+                                // alignment is 1 when the second enemy lies exactly opposite the
                                 // shooter as seen from the first target, which is a straight
                                 // carom. It is -1 when the second enemy is on the shooter's side.
-                                float result1 = -Vector3.Dot(directFirstTOTargetUnit, directFirstToSecondUnit);
+                                float alignment = -Vector3.Dot(directFirstTOTargetUnit, directFirstToSecondUnit);
 
 
-                                float result2 = 0;
+                                float crowding = 0;
                                 foreach (GameObject g_leftMob in enemyMob.getLeaderAndMobMemberList())
                                 {
                                     if (g_leftMob.name != g_firstMob.name)
@@ -453,23 +453,23 @@ public class AiProcess{
                                         Vector3 directFirstToLeftUnit = directFirstToLeft;
                                         directFirstToLeftUnit.Normalize();
 
-                                        float result2Old = Mathf.Abs(Vector3.Dot(directFirstToSecondUnit, directFirstToLeftUnit));
+                                        float leftAlignment = Mathf.Abs(Vector3.Dot(directFirstToSecondUnit, directFirstToLeftUnit));
                                         // Each other enemy adds the size of its alignment with the
                                         // first→second line, divided by its squared distance.
                                         // Near, aligned pieces therefore count most.
-                                        result2 += result2Old / directFirstToLeft.sqrMagnitude;
+                                        crowding += leftAlignment / directFirstToLeft.sqrMagnitude;
                                     }
                                 }
 
-                                float factor2 = (result2 * f1 / enemyMob.getMobMemberCount());
+                                float crowdingFactor = (crowding * crowdingWeight / enemyMob.getMobMemberCount());
 
-                                // The conditional binds looser than +. A positive factor2+result1
-                                // gives exactly 1. Otherwise the value is -(result1*f2)², for
-                                // example -25 at result1 = -0.5.
-                                float resultThree = factor2 + result1 > 0f ? 1f : -1f * result1 * f2 * result1 * f2;
+                                // The conditional binds looser than +. A positive
+                                // crowdingFactor+alignment gives exactly 1. Otherwise the value is
+                                // -(alignment*alignmentWeight)², for example -25 at alignment = -0.5.
+                                float pairFactor = crowdingFactor + alignment > 0f ? 1f : -1f * alignment * alignmentWeight * alignment * alignmentWeight;
 
                                 // find max score
-                                float finalResult = resultThree / directFirstToSecond.sqrMagnitude / directFirstTOTarget.sqrMagnitude;
+                                float finalResult = pairFactor / directFirstToSecond.sqrMagnitude / directFirstTOTarget.sqrMagnitude;
 
                                 // The first candidate is always taken because of maxScore == 0,
                                 // and after that only a strictly higher score replaces it.
@@ -482,9 +482,8 @@ public class AiProcess{
                                     firstTargetPoint = g_firstMob.transform.position;
                                     secondTargetPoint = g_secondMob.transform.position;
 
-                                    // This records the alignment (result1) of the best pair, not
-                                    // its score.
-                                    maxResultThree = result1;
+                                    // This records the alignment of the best pair, not its score.
+                                    bestAlignment = alignment;
 
                                 }
                             }
@@ -498,7 +497,7 @@ public class AiProcess{
 
             // When the best pair is poorly aligned, the second target is cleared. Vector3.zero
             // means "no second target", and the shot becomes straight.
-            if(maxResultThree < 0.2f){
+            if(bestAlignment < 0.2f){
                 secondTargetPoint = Vector3.zero;
             }
             
@@ -561,28 +560,28 @@ public class AiProcess{
                         int currentHitEnemy = 0;
 
 
-                        Vector3 point1 = enemyMob2.transform.position - enemyMob1.transform.position;
+                        Vector3 pairVector = enemyMob2.transform.position - enemyMob1.transform.position;
 
                         // The z of ±1 in the reference vector decides which side of the pair the
                         // cross product points to. The second pass below uses -1 for the opposite
                         // circle.
-                        Vector3 refVector1 = new Vector3(0, 0, 1);
+                        Vector3 referenceVector = new Vector3(0, 0, 1);
 
-                        float squareSiz1 = distance / 2 / circleRadius;
+                        float halfDistanceRatio = distance / 2 / circleRadius;
 
-                        float cosValue1 = Mathf.Sin(Mathf.Acos(squareSiz1));
+                        float centreOffsetRatio = Mathf.Sin(Mathf.Acos(halfDistanceRatio));
 
-                        Vector3 result1Vec = Vector3.Normalize(Vector3.Cross(refVector1, point1));
+                        Vector3 offsetDirection = Vector3.Normalize(Vector3.Cross(referenceVector, pairVector));
                         Vector3 lerpPoint = Vector3.Lerp(enemyMob1.transform.position, enemyMob2.transform.position, 0.5f);
-                        Vector3 minPoint = lerpPoint + circleRadius * cosValue1 * result1Vec;
+                        Vector3 bombCentre = lerpPoint + circleRadius * centreOffsetRatio * offsetDirection;
 
-                        foreach (GameObject checkInBox1 in enemyMob.getLeaderAndMobMemberList())
+                        foreach (GameObject checkedEnemy in enemyMob.getLeaderAndMobMemberList())
                         {
 
-                            float dis3 = Vector3.Distance(minPoint, checkInBox1.transform.position);
+                            float distanceToCentre = Vector3.Distance(bombCentre, checkedEnemy.transform.position);
                             // Only enemies strictly inside the radius count. The pair itself sits
                             // on the circle's edge, so it can be missed by rounding.
-                            if (dis3 < circleRadius)
+                            if (distanceToCentre < circleRadius)
                             {
                                 currentHitEnemy++;
                             }
@@ -594,7 +593,7 @@ public class AiProcess{
                         {
                             hitEnemyCount = currentHitEnemy;
                             selectAttackType = ATTACKTYPE.BOMB;
-                            startPoint = minPoint;
+                            startPoint = bombCentre;
                         }
 
 
@@ -605,20 +604,20 @@ public class AiProcess{
                         currentHitEnemy = 0;
 
 
-                        point1 = enemyMob2.transform.position - enemyMob1.transform.position;
+                        pairVector = enemyMob2.transform.position - enemyMob1.transform.position;
 
-                        refVector1 = new Vector3(0, 0, -1);
+                        referenceVector = new Vector3(0, 0, -1);
 
-                        squareSiz1 = distance / 2 / circleRadius;
-                        cosValue1 = Mathf.Sin(Mathf.Acos(distance / 2 / circleRadius));
+                        halfDistanceRatio = distance / 2 / circleRadius;
+                        centreOffsetRatio = Mathf.Sin(Mathf.Acos(distance / 2 / circleRadius));
 
-                        Vector3 minPoint1 = Vector3.Lerp(enemyMob1.transform.position, enemyMob2.transform.position, 0.5f) + circleRadius * cosValue1 * Vector3.Normalize(Vector3.Cross(refVector1, point1));
+                        Vector3 oppositeBombCentre = Vector3.Lerp(enemyMob1.transform.position, enemyMob2.transform.position, 0.5f) + circleRadius * centreOffsetRatio * Vector3.Normalize(Vector3.Cross(referenceVector, pairVector));
 
 
-                        foreach (GameObject checkInBox2 in enemyMob.getLeaderAndMobMemberList())
+                        foreach (GameObject checkedEnemy in enemyMob.getLeaderAndMobMemberList())
                         {
-                            float dis3 = Vector3.Distance(minPoint1, checkInBox2.transform.position);
-                            if (dis3 < circleRadius)
+                            float distanceToCentre = Vector3.Distance(oppositeBombCentre, checkedEnemy.transform.position);
+                            if (distanceToCentre < circleRadius)
                             {
                                 currentHitEnemy++;
                             }
@@ -629,7 +628,7 @@ public class AiProcess{
                         {
                             hitEnemyCount = currentHitEnemy;
                             selectAttackType = ATTACKTYPE.BOMB;
-                            startPoint = minPoint1;
+                            startPoint = oppositeBombCentre;
                         }
                     }
                 }
