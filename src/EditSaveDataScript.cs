@@ -47,23 +47,23 @@ public class EditSaveDataScript : MonoBehaviour
 	/// </summary>
 	public void onClearAllDataClicked()
 	{
-		UsedCharacterStatistic charStat = hallOfFameData.getRedLeaderUsedStatistic();
-				PlayStatistic playStat = charStat.getSurvivalModePlayStatistic();
-				playStat.clearData();
+		UsedCharacterStatistic redStatistic = hallOfFameData.getRedLeaderUsedStatistic();
+				PlayStatistic redSurvivalStatistic = redStatistic.getSurvivalModePlayStatistic();
+				redSurvivalStatistic.clearData();
 				
-				PlayStatistic playStat2 = charStat.getTimeAttackModePlayStatistic();
-				playStat2.clearData();
+				PlayStatistic redTimeAttackStatistic = redStatistic.getTimeAttackModePlayStatistic();
+				redTimeAttackStatistic.clearData();
 				
-				charStat.clearData();
+				redStatistic.clearData();
 				
-				UsedCharacterStatistic charStat2 = hallOfFameData.getYellowLeaderUsedStatistic();
-				PlayStatistic playStat3 = charStat2.getSurvivalModePlayStatistic();
-				playStat3.clearData();
+				UsedCharacterStatistic yellowStatistic = hallOfFameData.getYellowLeaderUsedStatistic();
+				PlayStatistic yellowSurvivalStatistic = yellowStatistic.getSurvivalModePlayStatistic();
+				yellowSurvivalStatistic.clearData();
 				
-				PlayStatistic playStat4 = charStat2.getTimeAttackModePlayStatistic();
-				playStat4.clearData();
+				PlayStatistic yellowTimeAttackStatistic = yellowStatistic.getTimeAttackModePlayStatistic();
+				yellowTimeAttackStatistic.clearData();
 				
-				charStat2.clearData();
+				yellowStatistic.clearData();
 				
 				hallOfFameData.setNeverRate(false);
 				hallOfFameData.saveData();

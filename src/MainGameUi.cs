@@ -2278,8 +2278,8 @@ public class MainGameUi : MonoBehaviour {
 			clearFog();
 		}
 
-		GameSetting gameSettingTemp = GameManager.getSingleton().getGameSetting();
-		int fogCount = gameSettingTemp.getFogCount();
+		GameSetting gameSetting = GameManager.getSingleton().getGameSetting();
+		int fogCount = gameSetting.getFogCount();
 		for (int i = 0;i < fogCount; i++) {
 			GameObject fog = null;
 			// Each fog object randomly uses one of the two templates, and each gets a random start

@@ -239,41 +239,41 @@ public class Mob
     {
         if (faction == MobFaction.PROTESTER)
         {
-            GameObject unit = UnityEngine.Object.Instantiate(GameObject.Find("protesterChess").gameObject);
-            unit.name = "protestNo" + id.ToString();
-            unit.transform.localPosition = positon;
+            GameObject protesterUnit = UnityEngine.Object.Instantiate(GameObject.Find("protesterChess").gameObject);
+            protesterUnit.name = "protestNo" + id.ToString();
+            protesterUnit.transform.localPosition = positon;
             if (GameManager.getSingleton().getGameSetting().isRotateBGBoard())
             {
-                unit.transform.Rotate(0f, 0f, 180f);
+                protesterUnit.transform.Rotate(0f, 0f, 180f);
             }
-            unit.transform.localScale = unit.transform.localScale;
-            MobMember mobMember = unit.GetComponent<MobMember>();
-            mobMember.faction = faction;
+            protesterUnit.transform.localScale = protesterUnit.transform.localScale;
+            MobMember protesterMember = protesterUnit.GetComponent<MobMember>();
+            protesterMember.faction = faction;
             allMobMemberCount++;
 			if (mobDieCount > 0)
 			{
 				mobDieCount--;
 			}
 
-            return unit;
+            return protesterUnit;
         }
 
-        GameObject unit2 = UnityEngine.Object.Instantiate(GameObject.Find("governerChess").gameObject);
-        unit2.name = "officerNo" + id.ToString();
-        unit2.transform.localPosition = positon;
+        GameObject officerUnit = UnityEngine.Object.Instantiate(GameObject.Find("governerChess").gameObject);
+        officerUnit.name = "officerNo" + id.ToString();
+        officerUnit.transform.localPosition = positon;
         if (!GameManager.getSingleton().getGameSetting().isRotateBGBoard())
         {
-            unit2.transform.Rotate(0f, 0f, 180f);
+            officerUnit.transform.Rotate(0f, 0f, 180f);
         }
-        unit2.transform.localScale = unit2.transform.localScale;
-        MobMember mobMember2 = unit2.GetComponent<MobMember>();
-        mobMember2.faction = faction;
+        officerUnit.transform.localScale = officerUnit.transform.localScale;
+        MobMember officerMember = officerUnit.GetComponent<MobMember>();
+        officerMember.faction = faction;
         allMobMemberCount++;
         if (mobDieCount > 0)
         {
             mobDieCount--;
         }
-        return unit2;
+        return officerUnit;
     }
 
     /// <summary>
