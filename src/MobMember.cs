@@ -142,7 +142,7 @@ public class MobMember : MonoBehaviour
 		GAMESTATE gameState = GameManager.getSingleton().getGameState();
 		// lastGameState is only written at the end of Update, so blocks guarded by this flag run
 		// once on entering a state.
-		bool gameStateChangeThisFrame = !(gameState == lastGameState);
+		bool gameStateChangeThisFrame = gameState != lastGameState;
 		
 		switch(gameState)
 		{

@@ -51,7 +51,7 @@ public class SpecialAbilityEffect : MonoBehaviour {
                     playReplay(GamePlay.getCurrentReplayType());
                 }
             }
-            else if (nextReplayType != default(REPLAYTYPE) && !isPlayingAnimate)
+            else if (nextReplayType != REPLAYTYPE.NONE && !isPlayingAnimate)
             {
                 playReplay(nextReplayType);
                 nextReplayType = REPLAYTYPE.NONE;
