@@ -193,7 +193,7 @@ public class FacebookUi : MonoBehaviour
 		else
 		{
 			// On non-high-definition screens, the logo is scaled by screen height relative to
-			// GraphicUtility.defaultSdHeight. For example, height 480 against a default of 320
+			// GraphicUtility.defaultSdHeight. For example, height 1536 against the default of 1024
 			// gives a ratio of 1.5.
 			ratio = (float)Screen.height / GraphicUtility.defaultSdHeight;
 		}
