@@ -636,9 +636,19 @@ public class GamePlay : MonoBehaviour
                 {
                     getMob(GameManager.getSingleton().getGameSetting().getPlayerTwoMobFaction()).respawnMobLeader();
 
+                    // In survival, player one's dead leader still ends the match, even when the same
+                    // shot killed player two's leader; with that leader respawned, player one loses.
+                    if (GameManager.getSingleton().getGameSetting().getGamePlayMode() == GamePlayMode.GAME_PLAY_MODE_SURVIVAL &&
+                        getMob(GameManager.getSingleton().getGameSetting().getPlayerOneMobFaction()).isMobLeaderDead())
+                    {
+                        if (!isResapawnState())
+                        {
+                            endGameProcess();
+                        }
+                    }
                     // Both results of the random ability lead to the same card animation state, so
                     // the returned value only matters for its side effect.
-                    if(getMob(getCurrentMobFactionTurn()).addRandomSpecialAbility() == ABILITYTYPE.NONE)
+                    else if(getMob(getCurrentMobFactionTurn()).addRandomSpecialAbility() == ABILITYTYPE.NONE)
                     {
                         GameManager.getSingleton().setGameState(GAMESTATE.GOT_NEW_ABILITY_CARD_ANIMATE_SURVIVAL);
                     }

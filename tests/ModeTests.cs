@@ -90,6 +90,27 @@ public class ModeTests : GameTest
 	}
 
 	[Fact]
+	public void ASurvivalShotThatKillsBothLeadersEndsTheMatchWithPlayerOneTheLoser()
+	{
+		Mode(s => PresetSettings.loadSurvival(s, 0));
+		MatchScene scene = new MatchScene();
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
+		EngineHost.RunFrame();
+		scene.ui.OnClickDownSideAutoSpawnButton();
+		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+		scene.yingluck.addHP(1 - scene.yingluck.getHP());
+		scene.suthep.addHP(1 - scene.suthep.getHP());
+		GameObject pawn = LivePawn(MobFaction.GOVERNMENT);
+		pawn.transform.position = new Vector3(0f, -1.75f, 0f);
+
+		scene.Shoot(pawn, scene.yingluck.transform.position, scene.suthep.transform.position);
+		Assert.True(RunUntil(() => State() == GAMESTATE.ENDGAME, 60f));
+		Assert.Same(GamePlay.getMob(MobFaction.GOVERNMENT).getStatistic(), GameManager.getSingleton().getGameResult().getLoserStatistic());
+		EngineHost.RunFrames(2);
+		Assert.Equal("scoreResult", EngineHost.loadedScene);
+	}
+
+	[Fact]
 	public void TimeAttackRunsAThirtySecondClockThatKillsAndMissesMove()
 	{
 		Mode(PresetSettings.loadTimeAttack);
