@@ -61,15 +61,23 @@ public class ModeTests : GameTest
 		Assert.True(done());
 	}
 
-	[Fact]
-	public void SurvivalRespawnsTheComputerAndRewardsKillsUntilPlayerOneFalls()
+	/// <summary>A survival match at its first preset, player one's pawns placed, up to player one's first shot.</summary>
+	static MatchScene Survival()
 	{
-		GameSetting setting = Mode(s => PresetSettings.loadSurvival(s, 0));
+		Mode(s => PresetSettings.loadSurvival(s, 0));
 		MatchScene scene = new MatchScene();
 		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
 		EngineHost.RunFrame();
 		scene.ui.OnClickDownSideAutoSpawnButton();
 		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+		return scene;
+	}
+
+	[Fact]
+	public void SurvivalRespawnsTheComputerAndRewardsKillsUntilPlayerOneFalls()
+	{
+		GameSetting setting = GameManager.getSingleton().getGameSetting();
+		MatchScene scene = Survival();
 		Assert.Equal(MobFaction.GOVERNMENT, GamePlay.getCurrentMobFactionTurn());
 		Mob player = GamePlay.getMob(MobFaction.GOVERNMENT);
 		var seen = new HashSet<GAMESTATE>();
@@ -92,12 +100,7 @@ public class ModeTests : GameTest
 	[Fact]
 	public void ASurvivalShotThatKillsBothLeadersEndsTheMatchWithPlayerOneTheLoser()
 	{
-		Mode(s => PresetSettings.loadSurvival(s, 0));
-		MatchScene scene = new MatchScene();
-		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_SELECT_MOB_POINT));
-		EngineHost.RunFrame();
-		scene.ui.OnClickDownSideAutoSpawnButton();
-		Assert.True(RunUntil(() => State() == GAMESTATE.WAIT_PLAYER_TO_ATTACK));
+		MatchScene scene = Survival();
 		scene.yingluck.addHP(1 - scene.yingluck.getHP());
 		scene.suthep.addHP(1 - scene.suthep.getHP());
 		GameObject pawn = LivePawn(MobFaction.GOVERNMENT);
